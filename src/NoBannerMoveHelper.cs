@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class NoBannerMoveHelper : MonoBehaviour {
+	
+	public float quantity;
+}
