@@ -138,6 +138,8 @@ public class GameHudCanvas : MonoBehaviour {
 		damageFlash.enabled = false;
 
 		Blackboard.Instance.saveData.onBatteryBankChangedEvent += OnBatteriesChangedCanvas;
+		pauseButton.onTouch += OnPauseButton;
+		shield.onTouchUp += HandleShieldonTouchUp;
 
 		RunbotSceneTransition runbotTransition = FindObjectOfType<RunbotSceneTransition>();
 		if(runbotTransition != null){
@@ -219,6 +221,8 @@ public class GameHudCanvas : MonoBehaviour {
     private void OnDisable()
     {
         Blackboard.Instance.saveData.onBatteryBankChangedEvent -= OnBatteriesChangedCanvas;
+        pauseButton.onTouch -= OnPauseButton;
+        shield.onTouchUp -= HandleShieldonTouchUp;
     }
 
     public void OnPauseButton(InputManager.TouchCollision _collisionInfo)

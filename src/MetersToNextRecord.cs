@@ -27,7 +27,7 @@ public class MetersToNextRecord : MonoBehaviour {
 
 	void Update () {
         float meters = 0;
-        if (GameMode.Instance.gameState == GameMode.States.Normal)
+        if (GameMode.Instance.gameState == GameMode.GAME_STATE.Normal)
             meters = Blackboard.Instance.saveData.bestRecord;
         else
             meters = Blackboard.Instance.saveData.bestRecord - GameMode.Instance.GetDistance();

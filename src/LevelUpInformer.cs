@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class LevelUpInformer : MonoBehaviour
+{
+	public void CloseInformer()
+	{
+		base.gameObject.SetActive(false);
+	}
+}

@@ -1,0 +1,9 @@
+public enum PowType
+{
+	COINS,
+	DISTANCE,
+	JETPACK,
+	MAGNETIC,
+	SPEED,
+	STRENGTH
+}

@@ -1,0 +1,8 @@
+public enum RewardType
+{
+	NONE,
+	MONEY,
+	SKIN,
+	ARMOR,
+	POWERUP
+}
