@@ -221,9 +221,10 @@ public static class Scenes
 		Transform root = hud.transform;
 		GameHudCanvas canvas = hud.gameObject.AddComponent<GameHudCanvas>();
 		canvas.hudGamePlay = Make<HUDPlayerGamePlay>("HudGamePlay", root);
-		canvas.hudMoneyPause = Fill(Make<MoneyPauseGamePlay>("HudMoneyPause", root), 0);
 		canvas.popUpPause = Fill(Make<PanelPauseCanvas>("PausePanel", root, false), 0);
+		canvas.hudMoneyPause = Make<MoneyPauseGamePlay>("HudMoneyPause", root);
 		canvas.hudMoneyPause.popUpPause = canvas.popUpPause;
+		Fill(canvas.hudMoneyPause, 0);
 		canvas.contain = Obj("Contain", root, false);
 		canvas.loadingVideoPupUp = Obj("LoadingVideo", root, false);
 		canvas.store = PopUp("Store", root, "StoreIn", "StoreOut");
@@ -247,6 +248,7 @@ public static class Scenes
 		canvas.lowerBar.localPosition = new Vector3(0f, -4.5f, 0f);
 		canvas.lifeBar = Make<exSpriteBorder>("LifeBar", hudBase);
 		canvas.lifeBar.height = 100f;
+		canvas.lifeBar.width = 20f;
 		GameObject bottom = Obj("BottomPanel", root);
 		bottom.AddComponent<BoxCollider>().size = new Vector3(4f, 1f, 1f);
 		bottom.AddComponent<NoBannerMoveHelper>().quantity = 1f;

@@ -43,13 +43,16 @@ public class GameMode : MonoBehaviour
 		this.timeStart = DateTime.Now;
 		this.runbotPlayer.GetComponent<LifeModule>().OnKilled += this.PlayerKilled;
 		GameHudCanvas.Instance.Initialize();
+		GameHudCanvas.Instance.ToggleIntroMode(true);
 		this.Invoke("StartRunning", this.introTime);
 	}
 
 	private void StartRunning()
 	{
-		if (this.gameState == GAME_STATE.Normal)
-			this.gameState = GAME_STATE.Running;
+		if (this.gameState != GAME_STATE.Normal)
+			return;
+		this.gameState = GAME_STATE.Running;
+		GameHudCanvas.Instance.ToggleIntroMode(false);
 	}
 
 	private void PlayerKilled(GameObject _whoHasDied)
