@@ -32,6 +32,7 @@ public static class Program
 	public static void Start()
 	{
 		Engine.Reset();
+		FyberManager.videoOutcome = VideoOutcome.Finished;
 		Scenes.Register();
 		SceneManager.sceneLoaded -= SceneLoaded;
 		SceneManager.sceneLoaded += SceneLoaded;

@@ -105,19 +105,19 @@ public static class Scenes
 		ButtonTo("PlayButton", objects, menu.PlayButton);
 		Fill(menu);
 
-		PopUpController store = PopUp("StorePopUp", canvasGo.transform, "StoreIn", "StoreOut", true);
+		PopUpController store = MenuPopUp("StorePopUp", canvasGo.transform, "StoreIn", "StoreOut", true);
 		ButtonTo("StoreButton", objects, store.Open);
-		ButtonTo("StoreCloseButton", store.transform.Find("Content"), store.Close);
-		PopUpController settings = PopUp("SettingsPopUp", canvasGo.transform, "SettingsIn", "SettingsOut");
+		ButtonTo("StoreCloseButton", store.transform, store.Close);
+		PopUpController settings = MenuPopUp("SettingsPopUp", canvasGo.transform, "SettingsIn", "SettingsOut");
 		ButtonTo("SettingsButton", objects, settings.Open);
-		ButtonTo("SettingsCloseButton", settings.transform.Find("Content"), settings.Close);
+		ButtonTo("SettingsCloseButton", settings.transform, settings.Close);
 
 		Make<InterstitialManager>("Interstitials");
 		Fill(Make<RechargeItemPopUp>("RechargeKitPopUp", canvasGo.transform, false));
 		Reward("FacebookLoginReward", FacebookReward.ACTION_TO_REWARD.LOGIN, 200, true);
 		Reward("FacebookShareReward", FacebookReward.ACTION_TO_REWARD.DIALOG, 50, false);
 		GameObject credits = Credits(hud);
-		ButtonTo("CreditsButton", objects, () => credits.SetActive(true));
+		ButtonTo("CreditsButton", objects, () => { hud.GetComponent<InputManager>().ignoreInput = true; credits.SetActive(true); });
 
 		ExperienceBar bar = Make<ExperienceBar>("ExperienceBar", objects);
 		bar.spriteBorder = Make<exSpriteBorder>("Fill", bar.transform);
@@ -168,7 +168,10 @@ public static class Scenes
 	{
 		CreditsGenerator credits = Make<CreditsGenerator>("Credits", null, false);
 		credits.transform.position = new Vector3(1000f, 0f, 0f);
-		credits.cameraRender = _hud;
+		// The credits take the touches through their own camera (same view) while the HUD camera ignores input.
+		credits.cameraRender = MakeCamera("CreditsCamera", _hud.transform.position);
+		credits.cameraRender.transform.SetParent(credits.transform, true);
+		credits.cameraRender.gameObject.AddComponent<InputManager>().layerMask = 1 << UiLayer;
 		credits.generateInExecution = true;
 		credits.scrollElements = Obj("ScrollElements", credits.transform).transform;
 		credits.defaultFont = new Font("CreditsFont");
@@ -298,6 +301,7 @@ public static class Scenes
 		charges.enabledColor = Color.green;
 		charges.disabledColor = Color.gray;
 		charges.notAvailibleColor = Color.black;
+		charges.showNotAvailibles = true;
 		return charges;
 	}
 
@@ -306,6 +310,21 @@ public static class Scenes
 		GameObject content = Obj("Content", null, false);
 		PopUpController popUp = SceneKit.PopUp(_name, _parent, content, _in, _out, _back);
 		content.transform.SetParent(popUp.transform, false);
+		return popUp;
+	}
+
+	// A menu popup: its controller sits on the panel that its animation shows and hides, so closing it
+	// disables the controller, which clears MainMenuCanvas.popUpActive and the back-key mapping.
+	static PopUpController MenuPopUp(string _name, Transform _parent, string _in, string _out, bool _back = false)
+	{
+		Animator anim = Make<Animator>(_name, _parent);
+		PopUpController popUp = Obj("Content", anim.transform, false).AddComponent<PopUpController>();
+		popUp.anim = anim;
+		popUp.nameAnimation = _in;
+		popUp.nameAnimationBack = _out;
+		popUp.activeMapBackAndroid = _back;
+		anim.AddState(_in, 0.5f, popUp.gameObject, true);
+		anim.AddState(_out, 0.5f, popUp.gameObject, false);
 		return popUp;
 	}
 
@@ -354,7 +373,9 @@ public static class Scenes
 		over.LevelUp.nameAnimationBack = "LevelUpOut";
 		GameOverLevelUpCanvas levelUp = panel.AddComponent<GameOverLevelUpCanvas>();
 		levelUp.levelUp = ButtonTo("LevelUpButton", panel.transform, levelUp.PressButtonNextLevel);
-		levelUp.levelUp.gameObject.AddComponent<Animator>();
+		levelUp.unlockButtonAnimator = levelUp.levelUp.gameObject.AddComponent<Animator>();
+		levelUp.activeButton = Color.white;
+		levelUp.inactiveColor = Color.gray;
 		levelUp.textLevelUp = Label("LevelUpText", levelUp.levelUp.transform);
 		levelUp.storePopUp = _canvas.store;
 		levelUp.levelBar = Make<Image>("LevelBar", panel.transform);
@@ -388,6 +409,8 @@ public static class Scenes
 			data.powReward = new List<PowReward> { Pow(PowType.JETPACK, 2f) };
 			box.rewards.Add(data);
 		}
+		foreach (PowType pow in Enum.GetValues(typeof(PowType)))
+			box.powerUpSprites.Add(new Sprite(pow.ToString()));
 		box.customizationChanger = Changer(gameOver.transform.parent);
 		box.boxRewardPopUp = BoxRewardPopUp(_canvas);
 		Fill(box, 0);

@@ -11,7 +11,7 @@ namespace UnityEngine
 		readonly string path;
 		readonly long size;
 		readonly int startFrame;
-		bool done;
+		bool done, missing;
 		float read;
 		string err;
 		AssetBundle bundle;
@@ -28,7 +28,7 @@ namespace UnityEngine
 			this.url = url;
 			startFrame = Time.frameCount;
 			path = url.StartsWith("file://") ? url.Substring(7) : url.Contains("://") ? null : url;
-			if (path == null || !File.Exists(path)) { err = "Cannot load " + url; done = true; }
+			if (path == null || !File.Exists(path)) missing = true;
 			else size = new FileInfo(path).Length;
 		}
 
@@ -39,6 +39,8 @@ namespace UnityEngine
 		{
 			if (done) return;
 			int chunks = Math.Min(4, Time.frameCount - startFrame);
+			// As in the engine, a failed request is reported on a later frame, never at once.
+			if (missing) { if (chunks > 0) { err = "Cannot load " + url; done = true; } return; }
 			read = size == 0 ? chunks / 4f : (float)(size * chunks / 4) / size;
 			if (chunks < 4) return;
 			done = true;

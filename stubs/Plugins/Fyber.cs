@@ -6,7 +6,7 @@ namespace FyberPlugin
 {
 	public enum AdFormat { REWARDED_VIDEO, INTERSTITIAL, BANNER }
 	public enum AdStatus { OK, Error }
-	public enum VideoOutcome { Finished, Aborted, NotAvailable }
+	public enum VideoOutcome { Finished, Aborted, Unavailable }
 
 	public class Ad { public AdFormat AdFormat; }
 	public class RequestError { }
@@ -66,7 +66,7 @@ namespace FyberPlugin
 			if (requestFrame < 0 || Time.frameCount <= requestFrame)
 				return;
 			requestFrame = -1;
-			if (videoOutcome == VideoOutcome.NotAvailable)
+			if (videoOutcome == VideoOutcome.Unavailable)
 			{
 				Debug.Log("video: REWARDED_VIDEO not available");
 				FyberCallback.NotAvailable();
