@@ -61,7 +61,7 @@ public static class SceneKit
 		if (_type == typeof(PopUpController) || _type == typeof(ArmorInformer))
 			Add(_go, typeof(Animator));
 		Component c = _go.AddComponent(_type);
-		if (c is PopUpController && ((PopUpController)c).anim == null)
+		if (c is PopUpController)
 			((PopUpController)c).anim = _go.GetComponent<Animator>();
 		return c;
 	}
@@ -122,15 +122,19 @@ public static class SceneKit
 		return t;
 	}
 
-	// A popup whose open state shows _content and whose close state hides it again at its end.
-	public static PopUpController PopUp(string _name, Transform _parent, GameObject _content, string _in, string _out, bool _back = false)
+	// A popup: an animator whose open state shows its "Content" child and whose close state hides it at its end.
+	// The controller sits on the animator's object, or on the content (closing it then disables the controller).
+	public static PopUpController PopUp(string _name, Transform _parent, string _in, string _out, bool _back = false, bool _onContent = false)
 	{
-		PopUpController p = Make<PopUpController>(_name, _parent);
+		Animator anim = Make<Animator>(_name, _parent);
+		GameObject content = Obj("Content", anim.transform, false);
+		PopUpController p = (_onContent ? content : anim.gameObject).AddComponent<PopUpController>();
+		p.anim = anim;
 		p.nameAnimation = _in;
 		p.nameAnimationBack = _out;
 		p.activeMapBackAndroid = _back;
-		p.anim.AddState(_in, 0.5f, _content, true);
-		p.anim.AddState(_out, 0.5f, _content, false);
+		anim.AddState(_in, 0.5f, content, true);
+		anim.AddState(_out, 0.5f, content, false);
 		return p;
 	}
 

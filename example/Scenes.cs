@@ -105,10 +105,10 @@ public static class Scenes
 		ButtonTo("PlayButton", objects, menu.PlayButton);
 		Fill(menu);
 
-		PopUpController store = MenuPopUp("StorePopUp", canvasGo.transform, "StoreIn", "StoreOut", true);
+		PopUpController store = PopUp("StorePopUp", canvasGo.transform, "StoreIn", "StoreOut", true, true);
 		ButtonTo("StoreButton", objects, store.Open);
 		ButtonTo("StoreCloseButton", store.transform, store.Close);
-		PopUpController settings = MenuPopUp("SettingsPopUp", canvasGo.transform, "SettingsIn", "SettingsOut");
+		PopUpController settings = PopUp("SettingsPopUp", canvasGo.transform, "SettingsIn", "SettingsOut", false, true);
 		ButtonTo("SettingsButton", objects, settings.Open);
 		ButtonTo("SettingsCloseButton", settings.transform, settings.Close);
 
@@ -305,29 +305,6 @@ public static class Scenes
 		return charges;
 	}
 
-	static PopUpController PopUp(string _name, Transform _parent, string _in, string _out, bool _back = false)
-	{
-		GameObject content = Obj("Content", null, false);
-		PopUpController popUp = SceneKit.PopUp(_name, _parent, content, _in, _out, _back);
-		content.transform.SetParent(popUp.transform, false);
-		return popUp;
-	}
-
-	// A menu popup: its controller sits on the panel that its animation shows and hides, so closing it
-	// disables the controller, which clears MainMenuCanvas.popUpActive and the back-key mapping.
-	static PopUpController MenuPopUp(string _name, Transform _parent, string _in, string _out, bool _back = false)
-	{
-		Animator anim = Make<Animator>(_name, _parent);
-		PopUpController popUp = Obj("Content", anim.transform, false).AddComponent<PopUpController>();
-		popUp.anim = anim;
-		popUp.nameAnimation = _in;
-		popUp.nameAnimationBack = _out;
-		popUp.activeMapBackAndroid = _back;
-		anim.AddState(_in, 0.5f, popUp.gameObject, true);
-		anim.AddState(_out, 0.5f, popUp.gameObject, false);
-		return popUp;
-	}
-
 	// The revive popup: watch a video (then pay 1000 coins) to go on, or give up.
 	static PopUpController RevivePopUp(GameHudCanvas _canvas, GameMode _mode)
 	{
@@ -361,16 +338,10 @@ public static class Scenes
 		info.panelGift = gifts;
 		Fill(info);
 
-		GameObject levelUpRoot = Obj("LevelUpRoot", gameOver.transform);
-		levelUpRoot.AddComponent<Canvas>();
-		Animator rootAnim = levelUpRoot.AddComponent<Animator>();
-		GameObject panel = Obj("LevelUpPanel", levelUpRoot.transform, false);
-		rootAnim.AddState("LevelUpIn", 0.5f, panel, true);
-		rootAnim.AddState("LevelUpOut", 0.5f, panel, false);
-		over.LevelUp = panel.AddComponent<PopUpController>();
-		over.LevelUp.anim = rootAnim;
-		over.LevelUp.nameAnimation = "LevelUpIn";
-		over.LevelUp.nameAnimationBack = "LevelUpOut";
+		over.LevelUp = PopUp("LevelUpRoot", gameOver.transform, "LevelUpIn", "LevelUpOut", false, true);
+		GameObject panel = over.LevelUp.gameObject;
+		panel.name = "LevelUpPanel";
+		Transform levelUpRoot = panel.transform.parent;
 		GameOverLevelUpCanvas levelUp = panel.AddComponent<GameOverLevelUpCanvas>();
 		levelUp.levelUp = ButtonTo("LevelUpButton", panel.transform, levelUp.PressButtonNextLevel);
 		levelUp.unlockButtonAnimator = levelUp.levelUp.gameObject.AddComponent<Animator>();
@@ -394,7 +365,7 @@ public static class Scenes
 		levelUp.buttonHome = ButtonTo("HomeButton", panel.transform, _canvas.GoToMainMenuScene).gameObject;
 		levelUp.buttonRun = ButtonTo("RunButton", panel.transform, _canvas.RestryGame).gameObject;
 		levelUp.particleCoin = Make<ParticleSystem>("CoinParticles", panel.transform).gameObject.AddComponent<ParticleForceEditor>();
-		levelUp.loadingVideoPupUp = Obj("LoadingVideo", levelUpRoot.transform, false);
+		levelUp.loadingVideoPupUp = Obj("LoadingVideo", levelUpRoot, false);
 		Button doubleCoins = null;
 		doubleCoins = ButtonTo("DoubleCoinsButton", panel.transform, () => levelUp.WatchVideoLevelUp(doubleCoins.gameObject));
 		Fill(levelUp, 0);
