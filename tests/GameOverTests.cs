@@ -17,34 +17,24 @@ public class GameOverTests
 		return run;
 	}
 
-	static string T(Run _run, string _name)
-	{
-		return _run.Get<Text>(_name).text;
-	}
-
-	static bool On(Run _run, string _name)
-	{
-		return _run.Find(_name).activeInHierarchy;
-	}
-
 	[Fact]
 	public void GameOverCountsUpTheLevelUpPanel()
 	{
 		using (Run run = Over(75f, 0))
 		{
-			Assert.True(On(run, "LevelUpPanel"));
-			Assert.False(On(run, "CardsPopUp/Content"));
-			Assert.False(On(run, "HomeButton"));
+			Assert.True(run.Active("LevelUpPanel"));
+			Assert.False(run.Active("CardsPopUp/Content"));
+			Assert.False(run.Active("HomeButton"));
 			run.Do("wait 5");
-			Assert.Equal("01", T(run, "experience"));
-			Assert.Equal(((int)run.Save.totalDistanceRun - 75).ToString(), T(run, "distance"));
-			Assert.Equal("120", T(run, "coinsEarned"));
+			Assert.Equal("01", run.Text("experience"));
+			Assert.Equal(((int)run.Save.totalDistanceRun - 75).ToString(), run.Text("distance"));
+			Assert.Equal("120", run.Text("coinsEarned"));
 			Assert.Equal(run.Save.totalDistanceRun / 150f, run.Get<Image>("LevelBar").fillAmount, 3);
-			Assert.Equal("2.0 s  / 7 s ", T(run, "textJetPackBar"));
+			Assert.Equal("2.0 s  / 7 s ", run.Text("textJetPackBar"));
 			Assert.Equal(0.3f, run.Get<Image>("energyBar").fillAmount, 3);
-			Assert.Equal("3.0 / 10.0", T(run, "textEnergyBar"));
-			Assert.Equal("LOCKED", T(run, "LevelUpText"));
-			Assert.True(On(run, "HomeButton") && On(run, "RunButton"));
+			Assert.Equal("3.0 / 10.0", run.Text("textEnergyBar"));
+			Assert.Equal("LOCKED", run.Text("LevelUpText"));
+			Assert.True(run.Active("HomeButton") && run.Active("RunButton"));
 		}
 	}
 
@@ -54,8 +44,8 @@ public class GameOverTests
 		using (Run run = Over(0f, 0, 0f, "call GameMode GameMode.AddSecretBox"))
 		{
 			run.Do("wait 1");
-			Assert.True(On(run, "CardsPopUp/Content"));
-			Assert.False(On(run, "LevelUpPanel"));
+			Assert.True(run.Active("CardsPopUp/Content"));
+			Assert.False(run.Active("LevelUpPanel"));
 		}
 	}
 
@@ -65,20 +55,20 @@ public class GameOverTests
 		using (Run run = Over(200f, 300))
 		{
 			run.Do("wait 5");
-			Assert.Equal("LEVEL UP!", T(run, "LevelUpText"));
+			Assert.Equal("LEVEL UP!", run.Text("LevelUpText"));
 			string o = run.Do("click LevelUpButton");
 			Assert.Contains("sound: Unlock", o);
 			Assert.Equal(220, run.Save.batteryCells);
 			Assert.Equal(run.Get<ExperienceModule>("Blackboard").GetLevelExp(2), run.Save.playerExperience);
 			Assert.Equal(0f, run.Save.totalDistanceRun);
-			Assert.Equal("LEVEL: 2", T(run, "currentLevel"));
-			Assert.Equal("300", T(run, "coinsForNextLevel"));
-			Assert.Equal("LEVEL 2", T(run, "LevelUpInformer/LevelText"));
-			Assert.True(On(run, "LevelUpInformer") && On(run, "BoxRewardPopUp"));
+			Assert.Equal("LEVEL: 2", run.Text("currentLevel"));
+			Assert.Equal("300", run.Text("coinsForNextLevel"));
+			Assert.Equal("LEVEL 2", run.Text("LevelUpInformer/LevelText"));
+			Assert.True(run.Active("LevelUpInformer") && run.Active("BoxRewardPopUp"));
 			run.Do("wait 3");
-			Assert.False(On(run, "LevelUpInformer"));
-			Assert.Equal("02", T(run, "experience"));
-			Assert.Equal("LOCKED", T(run, "LevelUpText"));
+			Assert.False(run.Active("LevelUpInformer"));
+			Assert.Equal("02", run.Text("experience"));
+			Assert.Equal("LOCKED", run.Text("LevelUpText"));
 		}
 	}
 
@@ -88,21 +78,21 @@ public class GameOverTests
 		using (Run run = Over(200f, 0))
 		{
 			run.Do("wait 5");
-			Assert.Equal("LOCKED", T(run, "LevelUpText"));
+			Assert.Equal("LOCKED", run.Text("LevelUpText"));
 			Assert.Equal(Color.gray, run.Get<Text>("LevelUpText").color);
 			string o = run.Do("click LevelUpButton", "wait 1");
 			Assert.Contains("sound: Locked", o);
-			Assert.True(On(run, "Store/Content"));
+			Assert.True(run.Active("Store/Content"));
 			Assert.Equal(120, run.Save.batteryCells);
-			Assert.Equal("LEVEL: 1", T(run, "currentLevel"));
+			Assert.Equal("LEVEL: 1", run.Text("currentLevel"));
 		}
 		// enough coins but the bar not full: locked, no store, no level
 		using (Run run = Over(0f, 1000))
 		{
 			run.Do("wait 5", "click LevelUpButton", "wait 1");
-			Assert.False(On(run, "Store/Content"));
+			Assert.False(run.Active("Store/Content"));
 			Assert.Equal(1120, run.Save.batteryCells);
-			Assert.False(On(run, "BoxRewardPopUp"));
+			Assert.False(run.Active("BoxRewardPopUp"));
 		}
 	}
 
@@ -112,13 +102,13 @@ public class GameOverTests
 		using (Run run = Over(0f, 0))
 		{
 			run.Do("wait 5", "video unavailable", "click DoubleCoinsButton", "wait 2");
-			Assert.True(On(run, "LevelUpPanel") && On(run, "DoubleCoinsButton"));
+			Assert.True(run.Active("LevelUpPanel") && run.Active("DoubleCoinsButton"));
 			Assert.Equal(120, run.Save.batteryCells);
 			run.Do("video finished", "click DoubleCoinsButton", "wait 6");
 			Assert.Equal(240, run.Save.batteryCells);
-			Assert.Equal("240", T(run, "coinsEarned"));
-			Assert.True(On(run, "LevelUpPanel") && On(run, "HomeButton"));
-			Assert.False(On(run, "DoubleCoinsButton"));
+			Assert.Equal("240", run.Text("coinsEarned"));
+			Assert.True(run.Active("LevelUpPanel") && run.Active("HomeButton"));
+			Assert.False(run.Active("DoubleCoinsButton"));
 		}
 	}
 
@@ -129,13 +119,13 @@ public class GameOverTests
 		{
 			run.Do("wait 2");
 			Assert.Equal("Armor1", run.Get<Image>("armorImage").sprite.name);
-			Assert.Equal("5", T(run, "levelToUnlock"));
-			Assert.Equal("UNLOCK AT LEVEL", T(run, "infoTextArmor"));
+			Assert.Equal("5", run.Text("levelToUnlock"));
+			Assert.Equal("UNLOCK AT LEVEL", run.Text("infoTextArmor"));
 		}
 		using (Run run = Over(300f, 0, 2.0032f))
 		{
 			run.Do("wait 6");
-			Assert.Equal("UNLOCK \nNOW", T(run, "infoTextArmor"));
+			Assert.Equal("UNLOCK \nNOW", run.Text("infoTextArmor"));
 			Assert.True(run.Get<Button>("backGroundButton").interactable);
 		}
 	}
@@ -147,12 +137,12 @@ public class GameOverTests
 		{
 			run.Do("wait 1");
 			Assert.Equal("Armor2", run.Get<Image>("armorImage").sprite.name);
-			Assert.Equal("10", T(run, "levelToUnlock"));
+			Assert.Equal("10", run.Text("levelToUnlock"));
 		}
 		using (Run run = Over(0f, 0, 20f))
 		{
 			run.Do("wait 1");
-			Assert.False(On(run, "ArmorInformer"));
+			Assert.False(run.Active("ArmorInformer"));
 		}
 	}
 
@@ -163,18 +153,18 @@ public class GameOverTests
 		{
 			run.Do("wait 5", "call BoxReward BoxReward.GiveReward");
 			Assert.Equal(170, run.Save.batteryCells);
-			Assert.Equal("50", T(run, "BoxRewardPopUp/textValue"));
+			Assert.Equal("50", run.Text("BoxRewardPopUp/textValue"));
 			Assert.Equal("PopUpBoxMoney", run.Get<Animator>("BoxRewardPopUp").currentState);
 			run.Save.playerExperience = 1.5f;
 			run.Do("click OkButton", "call BoxReward BoxReward.GiveReward");
 			Assert.Equal(2f, run.Save.extraPowerUp["JETPACK"]);
-			Assert.Equal("+2 s.", T(run, "BoxRewardPopUp/textValue"));
-			Assert.False(On(run, "TakeButton"));
+			Assert.Equal("+2 s.", run.Text("BoxRewardPopUp/textValue"));
+			Assert.False(run.Active("TakeButton"));
 			run.Save.playerExperience = 2.5f;
 			run.Do("click OkButton", "call BoxReward BoxReward.GiveReward");
 			Assert.Contains("HeavyPlate", run.Save.customization);
 			Assert.Equal("armorCard", run.Get<Image>("rewardImage").sprite.name);
-			Assert.False(On(run, "TakeButton") || On(run, "SellButton"));
+			Assert.False(run.Active("TakeButton") || run.Active("SellButton"));
 		}
 	}
 
@@ -185,16 +175,16 @@ public class GameOverTests
 		{
 			run.Save.customization.AddRange(new[] { "Default", "Gold" });
 			run.Do("wait 5", "call BoxReward BoxReward.GiveReward");
-			Assert.Equal("500", T(run, "BoxRewardPopUp/textValue"));
-			Assert.True(On(run, "TakeButton") && On(run, "SellButton"));
+			Assert.Equal("500", run.Text("BoxRewardPopUp/textValue"));
+			Assert.True(run.Active("TakeButton") && run.Active("SellButton"));
 			run.Do("click TakeButton", "wait 1");
-			Assert.True(On(run, "Store/Content"));
+			Assert.True(run.Active("Store/Content"));
 			Assert.Null(run.Save.equipedSkin);
 			run.Save.batteryCells = 1000;
 			run.Do("click TakeButton");
 			Assert.Equal("Crimson", run.Save.equipedSkin.name);
 			Assert.Equal(750, run.Save.batteryCells);
-			Assert.False(On(run, "BoxRewardPopUp"));
+			Assert.False(run.Active("BoxRewardPopUp"));
 			run.Do("call BoxReward BoxReward.GiveReward", "click SellButton");
 			Assert.Equal(1250, run.Save.batteryCells);
 		}

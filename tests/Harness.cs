@@ -49,6 +49,16 @@ public sealed class Run : IDisposable
 		return Program.Find(_name).GetComponent<T>();
 	}
 
+	public string Text(string _name)
+	{
+		return this.Get<UnityEngine.UI.Text>(_name).text;
+	}
+
+	public bool Active(string _name)
+	{
+		return Program.Find(_name).activeInHierarchy;
+	}
+
 	public RunbotSaveGame Save { get { return Blackboard.Instance.saveData; } }
 
 	public void Dispose()

@@ -7,16 +7,6 @@ public class MenuTests
 {
 	const string Menu = "wait 5.2";
 
-	static string TextOf(Run _run, string _name)
-	{
-		return _run.Get<Text>(_name).text;
-	}
-
-	static bool Active(Run _run, string _name)
-	{
-		return _run.Find(_name).activeInHierarchy;
-	}
-
 	[Fact]
 	public void SplashFadesThenOpensTheMenuAndLoadsTheSave()
 	{
@@ -39,19 +29,19 @@ public class MenuTests
 	{
 		using (Run run = new Run("wait 5.1"))
 		{
-			Assert.True(Active(run, "DownloadingPopUp"));
-			Assert.False(Active(run, "MenuObjects"));
-			Assert.Equal("025", TextOf(run, "DownloadingText"));
+			Assert.True(run.Active("DownloadingPopUp"));
+			Assert.False(run.Active("MenuObjects"));
+			Assert.Equal("025", run.Text("DownloadingText"));
 			run.Do("wait 0.1");
-			Assert.False(Active(run, "DownloadingPopUp"));
-			Assert.Equal("500", TextOf(run, "Coins"));
+			Assert.False(run.Active("DownloadingPopUp"));
+			Assert.Equal("500", run.Text("Coins"));
 			Assert.True(run.Get<Toggle>("SoundToggle").isOn && run.Get<Toggle>("MusicToggle").isOn);
 			Assert.Contains("interstitial shown: Interstitials", run.Output);
 			Assert.DoesNotContain("sound: MenuMusic", run.Output);
 			Assert.False(run.Get<AudioSource>("Music").isPlaying);
 			run.Restart(Menu);
 			Assert.Equal(500, run.Save.totalBatteriesPicked);
-			Assert.Equal("500", TextOf(run, "Coins"));
+			Assert.Equal("500", run.Text("Coins"));
 		}
 	}
 
@@ -64,8 +54,8 @@ public class MenuTests
 			using (Run run = new Run(Menu))
 			{
 				Assert.Contains("Asset bundle download failed", run.Output);
-				Assert.False(Active(run, "DownloadingPopUp"));
-				Assert.True(Active(run, "MenuObjects"));
+				Assert.False(run.Active("DownloadingPopUp"));
+				Assert.True(run.Active("MenuObjects"));
 			}
 		}
 		finally
@@ -138,14 +128,14 @@ public class MenuTests
 	{
 		using (Run run = new Run(Menu, "click StoreButton"))
 		{
-			Assert.True(Active(run, "StorePopUp/Content"));
+			Assert.True(run.Active("StorePopUp/Content"));
 			Assert.True(run.Get<MainMenuCanvas>("MainMenuCanvas").popUpActive);
 			run.Do("click SettingsButton", "wait 0.6");
-			Assert.False(Active(run, "SettingsPopUp/Content"));
+			Assert.False(run.Active("SettingsPopUp/Content"));
 			run.Do("key Escape", "wait 0.6");
-			Assert.False(Active(run, "StorePopUp/Content"));
+			Assert.False(run.Active("StorePopUp/Content"));
 			run.Do("click SettingsButton", "wait 0.6", "key Escape", "wait 0.6");
-			Assert.True(Active(run, "SettingsPopUp/Content"));
+			Assert.True(run.Active("SettingsPopUp/Content"));
 		}
 	}
 
@@ -219,14 +209,14 @@ public class MenuTests
 	{
 		using (Run run = new Run(Menu, "call RechargeKitPopUp RechargeItemPopUp.Initialize SystemsJetpack"))
 		{
-			Assert.True(Active(run, "RechargeKitPopUp/jetpack"));
-			Assert.False(Active(run, "RechargeKitPopUp/autoShield"));
+			Assert.True(run.Active("RechargeKitPopUp/jetpack"));
+			Assert.False(run.Active("RechargeKitPopUp/autoShield"));
 			Assert.Contains("Recharge kit for Jetpack.", run.Get<TextMesh>("itemDescription").text);
 			run.Do("touch RechargeKitPopUp/closeButton");
-			Assert.False(Active(run, "RechargeKitPopUp"));
+			Assert.False(run.Active("RechargeKitPopUp"));
 			run.Save.robotUpgrades[RunbotSaveGame.ROBOT_UPGRADES.DefenseAutoShield] = 2;
 			run.Do("call RechargeKitPopUp RechargeItemPopUp.Initialize DefenseAutoShield");
-			Assert.False(Active(run, "RechargeKitPopUp"));
+			Assert.False(run.Active("RechargeKitPopUp"));
 		}
 	}
 }
