@@ -334,7 +334,10 @@ public static class Scenes
 		GameOverCanvas over = gameOver.AddComponent<GameOverCanvas>();
 		over.Cards = PopUp("CardsPopUp", gameOver.transform, "CardsIn", "CardsOut");
 		GameOverGifts gifts = over.Cards.transform.Find("Content").gameObject.AddComponent<GameOverGifts>();
-		PopUpInfo info = Make<PopUpInfo>("GiftInfo", gifts.transform, false);
+		RewardType[] cards = { RewardType.MONEY, RewardType.SKIN, RewardType.POWERUP };
+		for (int i = 0; i < cards.Length; i++)
+			Make<Reward>("Card" + i, gifts.transform).type = cards[i];
+		PopUpInfo info = Make<PopUpInfo>("GiftInfo", over.Cards.transform, false);
 		info.panelGift = gifts;
 		Fill(info);
 

@@ -39,13 +39,21 @@ public class GameOverTests
 	}
 
 	[Fact]
-	public void PickedBoxesOpenTheCardsInstead()
+	public void PickedBoxesOpenTheCardsWhoseGiftPaysAndGivesThemBack()
 	{
 		using (Run run = Over(0f, 0, 0f, "call GameMode GameMode.AddSecretBox"))
 		{
 			run.Do("wait 1");
 			Assert.True(run.Active("CardsPopUp/Content"));
 			Assert.False(run.Active("LevelUpPanel"));
+			int soft = run.Save.batteryCells, hard = run.Save.bravoCoins;
+			run.Do("call GiftInfo PopUpInfo.ReciveReward null Gems 30 MONEY", "call GiftInfo PopUpInfo.Open");
+			Assert.Equal(hard + 30, run.Save.bravoCoins);
+			Assert.True(run.Active("GiftInfo") && !run.Active("CardsPopUp/Content"));
+			Assert.Equal("30", run.Get<TextMesh>("GiftInfo/textValue").text);
+			run.Do("touch GiftInfo/sellButton");
+			Assert.Equal(soft + 30, run.Save.batteryCells);
+			Assert.True(!run.Active("GiftInfo") && run.Active("CardsPopUp/Content"));
 		}
 	}
 
