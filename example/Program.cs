@@ -131,7 +131,15 @@ public static class Program
 			values[i] = i < _args.Length ? Arg(_args[i], ps[i].ParameterType) : ps[i].DefaultValue;
 		object result = m.Invoke(c, values);
 		if (m.ReturnType != typeof(void))
-			Console.WriteLine("=> " + Convert.ToString(result is RewardData ? ((RewardData)result).type + " " + ((RewardData)result).experienceRequired : result, Inv));
+			Console.WriteLine("=> " + Value(result));
+	}
+
+	// A plain value as it is; a game data object (e.g. a RewardData) with its public fields.
+	static string Value(object _v)
+	{
+		if (_v == null || _v.GetType().IsPrimitive || _v is string || _v is UnityEngine.Object || _v.GetType().Assembly != typeof(RewardData).Assembly)
+			return Convert.ToString(_v, Inv);
+		return string.Join(" ", _v.GetType().GetFields().Select(f => f.Name + "=" + Convert.ToString(f.GetValue(_v), Inv)));
 	}
 
 	static object Arg(string _s, Type _t)
