@@ -8,7 +8,6 @@ namespace UnityEngine
 	{
 		internal string name;
 		public float normalizedTime;
-		public bool IsName(string name) => this.name == name;
 	}
 
 	public class Animator : Behaviour
@@ -38,7 +37,6 @@ namespace UnityEngine
 		public void Rebind() { currentState = null; state = null; stopped = false; bools.Clear(); }
 		public void Stop() { stopped = true; }
 		public void SetBool(string name, bool value) { bools[name] = value; }
-		public bool GetBool(string name) { bools.TryGetValue(name, out bool v); return v; }
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
 		{
@@ -177,7 +175,7 @@ namespace UnityEngine
 		public static List<string> played = new List<string>();
 		float timeLeft;
 		public AudioClip clip;
-		public float volume = 1f, pitch = 1f;
+		public float pitch = 1f;
 		public bool loop, mute;
 		public bool isPlaying { get; private set; }
 

@@ -59,8 +59,5 @@ namespace UnityEngine
 			float m = t1 != t0 ? (v1 - v0) / (t1 - t0) : 0f;
 			return new AnimationCurve(new Keyframe(t0, v0, 0f, m), new Keyframe(t1, v1, m, 0f));
 		}
-
-		public static AnimationCurve EaseInOut(float t0, float v0, float t1, float v1) =>
-			new AnimationCurve(new Keyframe(t0, v0, 0f, 0f), new Keyframe(t1, v1, 0f, 0f));
 	}
 }

@@ -66,7 +66,5 @@ namespace UnityEngine
 			return new TextAsset(text) { name = name } as T;
 		}
 
-		public string[] GetAllAssetNames() => new List<string>(assets.Keys).ToArray();
-		public void Unload(bool unloadAllLoadedObjects) { assets.Clear(); }
 	}
 }

@@ -126,7 +126,6 @@ namespace UnityEngine
 		public static float deltaTime { get; private set; }
 		public static float unscaledDeltaTime { get; private set; }
 		public static float time => (float)timeD;
-		public static float unscaledTime => (float)unscaledD;
 		public static float timeSinceLevelLoad => (float)levelD;
 		public static int frameCount { get; private set; }
 
@@ -167,10 +166,7 @@ namespace UnityEngine
 		public static void PressKey(KeyCode key) => queued.Add(key);
 		public static void SetMouse(Vector3 position, bool held) { nextMouse = position; nextHeld = held; }
 		public static bool GetKeyDown(KeyCode key) => key == KeyCode.Mouse0 ? pressed : down.Contains(key);
-		public static bool GetKey(KeyCode key) => key == KeyCode.Mouse0 ? held : down.Contains(key);
-		public static bool GetKeyUp(KeyCode key) => key == KeyCode.Mouse0 ? released : up.Contains(key);
 		public static bool GetMouseButtonDown(int button) => button == 0 && pressed;
-		public static bool GetMouseButton(int button) => button == 0 && held;
 		public static bool GetMouseButtonUp(int button) => button == 0 && released;
 
 		internal static void BeginFrame()
@@ -269,15 +265,10 @@ namespace UnityEngine
 		static string Get(string key, char kind) => data.TryGetValue(key, out string v) && v[0] == kind ? v.Substring(2) : null;
 		static void Set(string key, char kind, string value) { data[key] = kind + ":" + value; Save(); }
 
-		public static int GetInt(string key, int defaultValue = 0) { string v = Get(key, 'i'); return v == null ? defaultValue : int.Parse(v, CultureInfo.InvariantCulture); }
 		public static float GetFloat(string key, float defaultValue = 0f) { string v = Get(key, 'f'); return v == null ? defaultValue : float.Parse(v, CultureInfo.InvariantCulture); }
-		public static string GetString(string key, string defaultValue = "") => Get(key, 's') ?? defaultValue;
-		public static void SetInt(string key, int value) => Set(key, 'i', value.ToString(CultureInfo.InvariantCulture));
 		public static void SetFloat(string key, float value) => Set(key, 'f', value.ToString(CultureInfo.InvariantCulture));
 		public static void SetString(string key, string value) => Set(key, 's', value);
 		public static bool HasKey(string key) => data.ContainsKey(key);
-		public static void DeleteKey(string key) { data.Remove(key); Save(); }
-		public static void DeleteAll() { data.Clear(); Save(); }
 		public static void Save() => File.WriteAllText(FilePath, JsonSerializer.Serialize(data));
 	}
 

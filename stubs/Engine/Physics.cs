@@ -8,7 +8,6 @@ namespace UnityEngine
 	{
 		public bool orthographic;
 		public float orthographicSize = 5f;
-		public float depth;
 		public float aspect => (float)Screen.width / Screen.height;
 
 		public static Camera main

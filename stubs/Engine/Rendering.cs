@@ -46,7 +46,6 @@ namespace UnityEngine
 		public void SetFloat(string prop, float v) { floats[prop] = v; }
 		public float GetFloat(string prop) { floats.TryGetValue(prop, out float v); return v; }
 		public void SetColor(string prop, Color c) { colors[prop] = c; }
-		public Color GetColor(string prop) { colors.TryGetValue(prop, out Color c); return c; }
 	}
 
 	public class Renderer : Component
@@ -94,8 +93,6 @@ namespace UnityEngine
 		public TextAlignment alignment;
 		public TextAnchor anchor;
 		public Color color = Color.white;
-		public float characterSize = 1f;
-		public FontStyle fontStyle;
 	}
 
 	public class Light : Behaviour
@@ -107,7 +104,6 @@ namespace UnityEngine
 	public class LensFlare : Behaviour
 	{
 		public Color color = Color.white;
-		public float brightness = 1f;
 	}
 
 	public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
@@ -126,9 +122,6 @@ namespace UnityEngine
 	public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
 	public class HideInInspector : Attribute { }
 	public class SerializeField : Attribute { }
-	public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-	public class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
-	public class SpaceAttribute : Attribute { public SpaceAttribute(float height = 8f) { } }
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public class RequireComponent : Attribute { public RequireComponent(Type type) { } }
 }
