@@ -906,10 +906,6 @@ public class GameOverLevelUpCanvas : MonoBehaviour
                 }
                 if (result.Message == "CLOSE_ABORTED")
                 {
-                    foreach (GameObject button in GetComponentsInChildren<GameObject>())
-                    {
-                        button.SetActive(false);
-                    }
                     if (currentPopUp != null)
                     {
                         currentPopUp.SetActive(true);

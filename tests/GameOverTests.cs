@@ -105,11 +105,16 @@ public class GameOverTests
 	}
 
 	[Fact]
-	public void VideoDoublesTheCoinsAndComesBackWhenUnavailable()
+	public void VideoDoublesTheCoinsAndComesBackWhenUnavailableOrAborted()
 	{
 		using (Run run = Over(0f, 0))
 		{
 			run.Do("wait 5", "video unavailable", "click DoubleCoinsButton", "wait 2");
+			Assert.True(run.Active("LevelUpPanel") && run.Active("DoubleCoinsButton"));
+			Assert.Equal(120, run.Save.batteryCells);
+			string o = run.Do("video aborted", "click DoubleCoinsButton", "wait 2");
+			Assert.Contains("analytics: design VideoReward:CoinsX2:0", o);
+			Assert.DoesNotContain("EXCEPTION", o);
 			Assert.True(run.Active("LevelUpPanel") && run.Active("DoubleCoinsButton"));
 			Assert.Equal(120, run.Save.batteryCells);
 			run.Do("video finished", "click DoubleCoinsButton", "wait 6");
