@@ -10,6 +10,7 @@ public static class SceneKit
 {
 	public const int UiLayer = 5;
 	public const int RobotLayer = 8;
+	public const int CreditsLayer = 9;
 
 	static Vector3 hudOrigin;
 	static int touchSlot;

@@ -96,11 +96,13 @@ public static class Scenes
 		ButtonEffects soundIcon = menu.soundToggle.gameObject.AddComponent<ButtonEffects>();
 		soundIcon.image1 = new Sprite("SoundOn");
 		soundIcon.image2 = new Sprite("SoundOff");
+		menu.soundToggle.GetComponent<Image>().sprite = soundIcon.image1;
 		menu.soundToggle.onValueChanged.AddListener(_on => soundIcon.ChangeButtonImage());
 		menu.musicToggle = Make<Toggle>("MusicToggle", objects);
 		menu.musicToggle.onValueChanged.AddListener(menu.Music);
 		ButtonEffects musicIcon = menu.musicToggle.gameObject.AddComponent<ButtonEffects>();
 		musicIcon.image1 = new Sprite("MusicOn");
+		menu.musicToggle.GetComponent<Image>().sprite = musicIcon.image1;
 		menu.musicToggle.onValueChanged.AddListener(_on => musicIcon.ChangeButtonImage());
 		ButtonTo("PlayButton", objects, menu.PlayButton);
 		Fill(menu);
@@ -116,8 +118,7 @@ public static class Scenes
 		Fill(Make<RechargeItemPopUp>("RechargeKitPopUp", canvasGo.transform, false));
 		Reward("FacebookLoginReward", FacebookReward.ACTION_TO_REWARD.LOGIN, 200, true);
 		Reward("FacebookShareReward", FacebookReward.ACTION_TO_REWARD.DIALOG, 50, false);
-		GameObject credits = Credits(hud);
-		ButtonTo("CreditsButton", objects, () => { hud.GetComponent<InputManager>().ignoreInput = true; credits.SetActive(true); });
+		ButtonTo("CreditsButton", objects, () => { hud.GetComponent<InputManager>().ignoreInput = true; Credits(hud).SetActive(true); });
 
 		ExperienceBar bar = Make<ExperienceBar>("ExperienceBar", objects);
 		bar.spriteBorder = Make<exSpriteBorder>("Fill", bar.transform);
@@ -164,14 +165,15 @@ public static class Scenes
 		Fill(reward);
 	}
 
+	// The credits prefab: each press makes a fresh copy, which its back button destroys.
 	static GameObject Credits(Camera _hud)
 	{
 		CreditsGenerator credits = Make<CreditsGenerator>("Credits", null, false);
 		credits.transform.position = new Vector3(1000f, 0f, 0f);
-		// The credits take the touches through their own camera (same view) while the HUD camera ignores input.
+		// The credits take the touches on their own layer through their own camera (same view) while the HUD camera ignores input.
 		credits.cameraRender = MakeCamera("CreditsCamera", _hud.transform.position);
 		credits.cameraRender.transform.SetParent(credits.transform, true);
-		credits.cameraRender.gameObject.AddComponent<InputManager>().layerMask = 1 << UiLayer;
+		credits.cameraRender.gameObject.AddComponent<InputManager>().layerMask = 1 << CreditsLayer;
 		credits.generateInExecution = true;
 		credits.scrollElements = Obj("ScrollElements", credits.transform).transform;
 		credits.defaultFont = new Font("CreditsFont");
@@ -188,6 +190,7 @@ public static class Scenes
 		credits.lastListElement = Visual("ListEnd", credits.scrollElements, null);
 		credits.lastListElement.transform.localPosition = new Vector3(0f, -440f, 0f);
 		Fill(credits);
+		credits.backButton.gameObject.layer = CreditsLayer;
 		return credits.gameObject;
 	}
 
@@ -245,6 +248,7 @@ public static class Scenes
 		canvas.shield = Make<SpriteButton>("Shield", hudBase);
 		Fill(canvas.shield.gameObject.AddComponent<HudShield>());
 		canvas.pauseButton = Make<SpriteBorderButton>("PauseButton", root);
+		canvas.pauseButton.onTouch += _touch => canvas.hudMoneyPause.ActiveResumeGame();
 		canvas.upperBar = Obj("UpperBar", root, false).transform;
 		canvas.upperBar.localPosition = new Vector3(0f, 4.5f, 0f);
 		canvas.lowerBar = Obj("LowerBar", root, false).transform;

@@ -125,6 +125,7 @@ public class EffectsTests
 	{
 		using (Run run = new Run("wait 6"))
 		{
+			Assert.DoesNotContain("ONE OR MORE IMAGE ARE NULL", run.Output);
 			Image sound = run.Get<Image>("SoundToggle");
 			Assert.Equal("SoundOn", sound.sprite.name);
 			run.Do("click SoundToggle");
@@ -132,9 +133,13 @@ public class EffectsTests
 			run.Do("click SoundToggle");
 			Assert.Equal("SoundOn", sound.sprite.name);
 			Assert.Contains("ONE OR MORE IMAGE ARE NULL", run.Do("click MusicToggle"));
-			Assert.Null(run.Get<Image>("MusicToggle").sprite);
+			Assert.Equal("MusicOn", run.Get<Image>("MusicToggle").sprite.name);
 			Assert.Contains("ASSIGN THE IMAGE UI COMPONENT", run.Do("call SoundToggle ButtonEffects.ChangeButtonImage null"));
 			Assert.Equal("SoundOn", sound.sprite.name);
+			// the saved sound state shows again at the next start
+			run.Do("click SoundToggle");
+			run.Restart("wait 6");
+			Assert.Contains("SoundToggle sprite=SoundOff [toggle off]", run.Do("show SoundToggle"));
 		}
 	}
 

@@ -201,6 +201,13 @@ public class MenuTests
 			run.Do("touch backButton");
 			Assert.Null(UnityEngine.Object.FindObjectOfType<CreditsGenerator>());
 			Assert.False(run.Get<InputManager>("HudCamera").ignoreInput);
+			// fresh credits on each press; while they show, only their own button takes touches
+			run.Do("click CreditsButton", "touch FacebookShareReward/buttonOpenDialog", "facebook share ok", "wait 1");
+			Assert.Equal(500, run.Save.batteryCells);
+			Assert.True(run.Find("ScrollElements").transform.position.y > start + 10f);
+			run.Do("touch backButton", "touch FacebookShareReward/buttonOpenDialog", "facebook share ok");
+			Assert.Null(UnityEngine.Object.FindObjectOfType<CreditsGenerator>());
+			Assert.Equal(550, run.Save.batteryCells);
 		}
 	}
 

@@ -95,6 +95,14 @@ public class RunTests
 			Assert.DoesNotContain("timerText", run.Do("show HudMoneyPause"));
 			Assert.Contains("analytics: design Game:Pause", run.Do("touch PauseButton"));
 			Assert.Contains("timerText text=\"PAUSED\"", run.Do("show PausePanel"));
+			distance = run.Do("call GameMode GameMode.GetDistance");
+			Assert.Contains("analytics: design Game:Resume", run.Do("touch PauseButton"));
+			Assert.Contains("timerText text=\"1.", run.Do("wait 1", "show HudMoneyPause"));
+			Assert.Equal(distance, run.Do("call GameMode GameMode.GetDistance"));
+			run.Do("wait 2.1");
+			Assert.Equal(1f, Time.timeScale);
+			Assert.NotEqual(distance, run.Do("call GameMode GameMode.GetDistance"));
+			Assert.Contains("timerText text=\"PAUSED\"", run.Do("key P", "show PausePanel"));
 		}
 	}
 

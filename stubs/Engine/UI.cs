@@ -68,7 +68,7 @@ namespace UnityEngine.UI
 
 	public class Toggle : Selectable
 	{
-		bool on;
+		bool on = true;
 		public UnityEvent<bool> onValueChanged = new UnityEvent<bool>();
 		public bool isOn
 		{
