@@ -220,7 +220,7 @@ public static class Program
 		if (_c is EasyFontTextMesh)
 			return " text=\"" + ((EasyFontTextMesh)_c).Text + "\"";
 		if (_c is Renderer)
-			return (((Renderer)_c).enabled ? "" : " (hidden)") + (((Renderer)_c).sharedMaterial != null ? " material=" + Hex(((Renderer)_c).sharedMaterial.color) : "");
+			return (((Renderer)_c).enabled ? "" : " (hidden)") + Describe(((Renderer)_c).sharedMaterial);
 		if (_c is Light)
 			return " light=" + Hex(((Light)_c).color) + "x" + ((Light)_c).intensity.ToString(Inv);
 		if (_c is LensFlare)
@@ -228,10 +228,20 @@ public static class Program
 		if (_c is ParticleSystem)
 			return ((ParticleSystem)_c).isPlaying ? " [particles playing]" : "";
 		if (_c is AudioSource)
-			return ((AudioSource)_c).mute ? " [muted]" : "";
+			return (((AudioSource)_c).mute ? " [muted]" : "") + (((AudioSource)_c).pitch != 1f ? " pitch=" + ((AudioSource)_c).pitch.ToString("0.00", Inv) : "");
 		if (_c is MonoBehaviour)
 			return " [" + _c.GetType().Name + (((MonoBehaviour)_c).enabled ? "" : ", disabled") + "]";
 		return "";
+	}
+
+	// A material's colour and shader, with its clip rectangle (x, y, w, h) when it has one.
+	static string Describe(Material _m)
+	{
+		if (_m == null)
+			return "";
+		Vector4 clip = _m.GetVector("_ClipRect");
+		string rect = _m.HasProperty("_ClipRect") ? " clip=(" + string.Join(", ", new[] { clip.x, clip.y, clip.z, clip.w }.Select(v => v.ToString("0.##", Inv))) + ")" : "";
+		return " material=" + Hex(_m.color) + " shader=" + (_m.shader == null ? "none" : _m.shader.name) + rect;
 	}
 
 	static string Hex(Color _c)

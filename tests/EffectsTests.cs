@@ -1,5 +1,7 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -79,7 +81,7 @@ public class EffectsTests
 			for (int i = 0; i < 5; i++)
 			{
 				Assert.Contains("sound: mechanicSounds", run.Do("call ArmRight MehcanicalArms.MechanicMovement"));
-				pitches.Add(run.Get<AudioSource>("ArmRight").pitch);
+				pitches.Add(float.Parse(Regex.Match(run.Do("show ArmRight"), "ArmRight .*pitch=([0-9.]+)").Groups[1].Value, CultureInfo.InvariantCulture));
 			}
 			Assert.All(pitches, p => Assert.InRange(p, 0.8f, 1.4f));
 			Assert.True(pitches.Distinct().Count() > 1);
@@ -216,8 +218,12 @@ public class EffectsTests
 	[Fact]
 	public void SoftClipAgainKeepsTextClippingAndSharing()
 	{
-		using (Run run = new Run("wait 6", "call StoreClip CustomSoftClip.UpdateClip"))
+		using (Run run = new Run("wait 6"))
 		{
+			Assert.Contains("Item0 material=ffffff shader=ex2D/Alpha Blended (Clipping) clip=(2, 1, 100, 100)", run.Do("show StoreClip"));
+			string moved = run.Do("call StoreClip Transform.set_position 5,3,0", "call StoreClip CustomSoftClip.UpdateClip", "show StoreClip");
+			Assert.Contains("Item0 material=ffffff shader=ex2D/Alpha Blended (Clipping) clip=(5, 3, 100, 100)", moved);
+			Assert.Contains("Price material=ffffff shader=Bravo/Text Shader/Text Clipping clip=(5, 3, 100, 100)", moved);
 			Assert.Same(run.Get<Renderer>("Item0").sharedMaterial, run.Get<Renderer>("Item1").sharedMaterial);
 			Assert.Equal("Bravo/Text Shader/Text Clipping", run.Get<Renderer>("Price").sharedMaterial.shader.name);
 		}

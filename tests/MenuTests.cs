@@ -89,12 +89,18 @@ public class MenuTests
 			Assert.Equal(Color.red, run.Get<LensFlare>("Flare0").color);
 			Assert.Equal(1, run.Save.timesPlayed);
 			Assert.Equal(1, run.Save.casualCounter);
+			Transform arm = run.Find("ArmLeft").transform;
+			Assert.Equal(new Vector3(-3f, 2f, 0f), arm.position);
 			o = run.Do("wait 3");
 			Assert.Contains("sound: explosionArmsSound", o);
 			Assert.False(run.Get<Rigidbody>("ArmLeft").isKinematic);
 			Assert.True(Mathf.Abs(Quaternion.Dot(Quaternion.identity, run.Find("Robot").transform.rotation)) > 0.9999f);
 			Assert.DoesNotContain("scene loaded", o);
-			Assert.Contains("scene loaded: Level", run.Do("wait 1.4"));
+			// the arms fall from the explosion and fly apart
+			Vector3 exploded = arm.position;
+			o = run.Do("wait 0.5");
+			Assert.True(arm.position.y < exploded.y - 1f && arm.position.x != exploded.x && arm.position.z == 0f);
+			Assert.Contains("scene loaded: Level", o + run.Do("wait 0.9"));
 			Assert.Contains("\"timesPlayed\":1", run.Do("save"));
 		}
 	}

@@ -34,8 +34,8 @@ public class RunTests
 			Assert.Matches("DamageFlash material=ff0000/0\\.[1-9]", hud);
 			Assert.Matches("HudFrame0 .*color=ff[0-9a-e][0-9a-f]", hud);
 			Assert.Contains("DamageFlash (hidden)", run.Do("wait 1", "show DamageFlash"));
-			Assert.Contains("HudFrame0 material=ffffff color=ffffff", run.Do("show HudFrame0"));
-			Assert.Contains("DamageFlash material=ff0000 [animation playing]", run.Do(Hud + "EnableFlashWarning true", "show DamageFlash"));
+			Assert.Contains("HudFrame0 material=ffffff shader=Standard color=ffffff", run.Do("show HudFrame0"));
+			Assert.Contains("DamageFlash material=ff0000 shader=Standard [animation playing]", run.Do(Hud + "EnableFlashWarning true", "show DamageFlash"));
 			Assert.Contains("DamageFlash (hidden)", run.Do(Hud + "EnableFlashWarning false", "show DamageFlash"));
 			Assert.Contains("Charge1 color=00ff00", run.Do("call ArmorCharges HudFillableElements.UpdateCharges 1", "show ArmorCharges"));
 		}

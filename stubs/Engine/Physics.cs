@@ -89,8 +89,11 @@ namespace UnityEngine
 
 	public enum ForceMode { Force, Acceleration, Impulse = 1 << 4, VelocityChange = 2 << 4 }
 
+	// A body that is not kinematic falls under gravity and moves by the forces it is given (no collisions).
 	public class Rigidbody : Component
 	{
+		static readonly Vector3 gravity = new Vector3(0f, -9.81f, 0f);
+		Vector3 acceleration;
 		public bool isKinematic;
 		public Vector3 velocity;
 		public float mass = 1f;
@@ -99,6 +102,17 @@ namespace UnityEngine
 		{
 			if (mode == ForceMode.Impulse) velocity += force / mass;
 			else if (mode == ForceMode.VelocityChange) velocity += force;
+			else acceleration += mode == ForceMode.Force ? force / mass : force;
+		}
+
+		internal override void EngineUpdate(float deltaTime)
+		{
+			if (!isKinematic)
+			{
+				velocity += (gravity + acceleration) * deltaTime;
+				transform.position += velocity * deltaTime;
+			}
+			acceleration = Vector3.zero;
 		}
 	}
 }

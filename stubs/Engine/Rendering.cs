@@ -43,6 +43,7 @@ namespace UnityEngine
 		}
 		public void SetVector(string prop, Vector4 v) { vectors[prop] = v; }
 		public Vector4 GetVector(string prop) { vectors.TryGetValue(prop, out Vector4 v); return v; }
+		public bool HasProperty(string prop) => vectors.ContainsKey(prop) || floats.ContainsKey(prop) || colors.ContainsKey(prop);
 		public void SetFloat(string prop, float v) { floats[prop] = v; }
 		public float GetFloat(string prop) { floats.TryGetValue(prop, out float v); return v; }
 		public void SetColor(string prop, Color c) { colors[prop] = c; }
