@@ -291,6 +291,7 @@ public static class Scenes
 		CameraUIPositioner marker = Make<CameraUIPositioner>("PlayerMarker");
 		marker.transformToFollow = player.transform;
 		marker.offset = new Vector3(0f, 2f, 0f);
+		marker.offsetRotation = new Vector4(0.258819f, 0f, 0f, 0.9659258f);
 		Visual("ShieldFlash", player.transform, Mat("ShieldFlash", Color.cyan)).gameObject.AddComponent<FlashFeedback>();
 		Make<AimReticle>("AimReticle");
 		GameObject enemy = Obj("Enemy");

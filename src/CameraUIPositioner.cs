@@ -12,6 +12,7 @@ public class CameraUIPositioner : MonoBehaviour
 	{
 		Quaternion rotation = base.transform.rotation;
 		rotation.Set(base.transform.rotation.x + this.offsetRotation.x, base.transform.rotation.y + this.offsetRotation.y, base.transform.rotation.z + this.offsetRotation.z, base.transform.rotation.w + this.offsetRotation.w);
+		base.transform.rotation = rotation;
 	}
 
 	private void Update()
@@ -25,5 +26,6 @@ public class CameraUIPositioner : MonoBehaviour
 		base.transform.position = position;
 		Quaternion rotation = base.transform.rotation;
 		rotation.Set(base.transform.rotation.x + this.offsetRotation.x, base.transform.rotation.y + this.offsetRotation.y, base.transform.rotation.z + this.offsetRotation.z, base.transform.rotation.w + this.offsetRotation.w);
+		base.transform.rotation = rotation;
 	}
 }

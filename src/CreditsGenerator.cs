@@ -124,7 +124,7 @@ public class CreditsGenerator : MonoBehaviour
 
 		scrollElements.position = initialListPosition;
 
-		lastListPosition = lastListElement.transform.position + lastListElement.bounds.min - scrollElements.position;
+		lastListPosition = lastListElement.bounds.min - scrollElements.position;
 		// Only y is used from here on: the last element's bottom offset minus the first element's
 		// top offset, counted from the start position.
 		lastListPosition.y = initialListPosition.y + Mathf.Abs(lastListPosition.y)  - Mathf.Abs(drawObjectDistanceFromParent.y);

@@ -50,7 +50,7 @@ public class CustomSoftClip : MonoBehaviour {
 			foreach(Transform iterator in allChildObjects){
 				Renderer R = iterator.GetComponent<Renderer>();
 
-				if(R != null){
+				if(R != null && R.sharedMaterial != null && !objectToChangeMaterial.Contains(iterator.gameObject)){
 
 					// Each distinct source material is copied once, so renderers that shared a
 					// material share one clipping copy.

@@ -42,14 +42,26 @@ public SpriteBorderButton buttonOpenDialog;
 		buttonOpenDialog.onTouch -= DialogOpenedHandler;
 	}
 
+	void OnDestroy(){
+		FacebookManager.shareDialogSucceededEvent -= OkHandler;
+		FacebookManager.shareDialogFailedEvent -= DialogDidNotCompletedError;
+		FacebookManager.sessionOpenedEvent -= LoginOkHandler;
+		FacebookManager.loginFailedEvent -= DialogDidNotCompletedError;
+	}
+
 	/// <summary>
-	/// The plugin events are subscribed only on touch and removed again on success or failure.
+	/// The plugin events are subscribed only on touch, once however often it is touched, and removed
+	/// again on success or failure, or when the reward is destroyed.
 	/// </summary>
 	void DialogOpenedHandler(InputManager.TouchCollision _collisionInfo){
 		if(rewardType == ACTION_TO_REWARD.DIALOG){
+			FacebookManager.shareDialogSucceededEvent -= OkHandler;
+			FacebookManager.shareDialogFailedEvent -= DialogDidNotCompletedError;
 			FacebookManager.shareDialogSucceededEvent += OkHandler;
 			FacebookManager.shareDialogFailedEvent += DialogDidNotCompletedError;
 		}else if(rewardType == ACTION_TO_REWARD.LOGIN){
+			FacebookManager.sessionOpenedEvent -= LoginOkHandler;
+			FacebookManager.loginFailedEvent -= DialogDidNotCompletedError;
 			FacebookManager.sessionOpenedEvent += LoginOkHandler;
 			FacebookManager.loginFailedEvent += DialogDidNotCompletedError;
 		}

@@ -137,10 +137,6 @@ public class GameHudCanvas : MonoBehaviour {
 
 		damageFlash.enabled = false;
 
-		Blackboard.Instance.saveData.onBatteryBankChangedEvent += OnBatteriesChangedCanvas;
-		pauseButton.onTouch += OnPauseButton;
-		shield.onTouchUp += HandleShieldonTouchUp;
-
 		RunbotSceneTransition runbotTransition = FindObjectOfType<RunbotSceneTransition>();
 		if(runbotTransition != null){
 			SceneLoader.OnSceneLoaded += HandleOnSceneLoaded;
@@ -214,6 +210,9 @@ public class GameHudCanvas : MonoBehaviour {
 
     void OnEnable()
     {
+        Blackboard.Instance.saveData.onBatteryBankChangedEvent += OnBatteriesChangedCanvas;
+        pauseButton.onTouch += OnPauseButton;
+        shield.onTouchUp += HandleShieldonTouchUp;
         coins.text = (GameMode.Instance.GetPowerItems(GameMode.COIN_TYPE.Relative) + Blackboard.Instance.saveData.batteryCells).ToString();
         
     }
@@ -498,7 +497,8 @@ public class GameHudCanvas : MonoBehaviour {
                 if (text.gameObject.name == "WatchVideo")
                 {
                     text.text = "1000 COINS";
-                    reward.SetReviveReward();
+                    if (reward != null)
+                        reward.SetReviveReward();
                 }
             }
             popUp.transform.parent.GetComponent<PopUpController>().Close();
@@ -519,8 +519,11 @@ public class GameHudCanvas : MonoBehaviour {
             {
                 Blackboard.Instance.saveData.SetBankData(RunbotSaveGame.COIN_TYPES.Soft, -1000);
                 popUp.transform.parent.GetComponent<PopUpController>().Close();
-                reward.AddPowerUpToList();
-                reward.SetReviveReward();
+                if (reward != null)
+                {
+                    reward.AddPowerUpToList();
+                    reward.SetReviveReward();
+                }
                 GameMode.Instance.Revive();
                 GameAnalytics.NewDesignEvent("Game:Try:Spend");
             }
@@ -583,7 +586,7 @@ public class GameHudCanvas : MonoBehaviour {
         GameAnalytics.NewResourceEvent(GameAnalyticsSDK.GA_Resource.GAResourceFlowType.GAResourceFlowTypeSource, "Coin", (
         GameMode.Instance.GetPowerItems(GameMode.COIN_TYPE.Total)), "Play", "end");
 
-        GameAnalytics.NewDesignEvent("Game:Lose:Finish:" + GameMode.Instance.GetDistance() + ":" + GameMode.Instance.GetPowerItems(GameMode.COIN_TYPE.Total) + ":" + (GameMode.Instance.timeStart - System.DateTime.Now).TotalMinutes);
+        GameAnalytics.NewDesignEvent("Game:Lose:Finish:" + GameMode.Instance.GetDistance() + ":" + GameMode.Instance.GetPowerItems(GameMode.COIN_TYPE.Total) + ":" + (System.DateTime.Now - GameMode.Instance.timeStart).TotalMinutes);
     }
 	
 	public void TogglePasiveLeft(bool _enable)

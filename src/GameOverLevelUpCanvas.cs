@@ -765,11 +765,11 @@ public class GameOverLevelUpCanvas : MonoBehaviour
 
     protected void LevelUpByCoins()
     {
-        Blackboard.Instance.saveData.totalDistanceRun = 0;
         int actualLevel = (int)Mathf.Round(Blackboard.Instance.GetComponent<ExperienceModule>().GetRank(Blackboard.Instance.saveData.playerExperience));
         int currentCredits = Blackboard.Instance.saveData.batteryCells;
         if (currentCredits >= Blackboard.Instance.GetComponent<ExperienceModule>().GetLevelCoins((int)(actualLevel + 1)))
         {
+            Blackboard.Instance.saveData.totalDistanceRun = 0;
             int newLevel = actualLevel + 1;
             Blackboard.Instance.saveData.playerExperience = Blackboard.Instance.GetComponent<ExperienceModule>().GetLevelExp(newLevel);
 

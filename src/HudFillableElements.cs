@@ -68,7 +68,7 @@ public class HudFillableElements : MonoBehaviour {
 	}
 
 	private void EnableEffect(exSprite _charge){
-		if (textureIfEmpty != null) {
+		if (textureIfFilled != null) {
 			_charge.SetSprite (_charge.atlas, _charge.atlas.GetIndexByName (textureIfFilled.name));
 		}
 		_charge.color = enabledColor;

@@ -52,7 +52,7 @@ public class HudShield : MonoBehaviour {
 	}
 
 	public string GetSecondsString(float _time){
-		string _text = _time.ToString ();
+		string _text = _time.ToString (System.Globalization.CultureInfo.InvariantCulture);
 		if(_text.Contains ("."))
 			_text = _text.Substring (0,_text.IndexOf (".") + 2);
 		return _text;

@@ -12,7 +12,7 @@ public class InterstitialManager : MonoBehaviour {
 		{
 			if (instance == null)
 			{
-				instance = new InterstitialManager();
+				instance = new GameObject("InterstitialManager").AddComponent<InterstitialManager>();
 				DontDestroyOnLoad(instance.gameObject);
 			}
 			return instance;

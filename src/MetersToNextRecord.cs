@@ -67,7 +67,7 @@ public class MetersToNextRecord : MonoBehaviour {
 
     private string GetFloatFormated(float _float)
     {
-        string _text = _float.ToString();
+        string _text = _float.ToString(System.Globalization.CultureInfo.InvariantCulture);
         if (_text.Contains("."))
             _text = _text.Substring(0, _text.IndexOf("."));
         return _text;

@@ -37,12 +37,11 @@ public class MoneyPauseGamePlay : MonoBehaviour
     private void Awake()
     {
         instance = this;
-
-        Blackboard.Instance.saveData.onBatteryBankChangedEvent += HandlerOnBatteryBankChangedEvent;
     }
 
     private void OnEnable()
     {
+        Blackboard.Instance.saveData.onBatteryBankChangedEvent += HandlerOnBatteryBankChangedEvent;
         GameMode.Instance.onAddSecretBox += HandlerOnCardPicked;
 
         if (GameMode.Instance.maxBoxInGame > 3)
@@ -108,7 +107,7 @@ public class MoneyPauseGamePlay : MonoBehaviour
 
         timerText.text = GetFloatFormated(_currentTime).ToString();
         float _alfa = background.color.a;
-        Color32 colorBackground = (Color)new Color(background.color.r, background.color.g, background.color.b, (_alfa - Time.deltaTime * 10));
+        Color32 colorBackground = (Color)new Color(background.color.r, background.color.g, background.color.b, (_alfa - Time.unscaledDeltaTime * 10));
         background.color = colorBackground;
         if (_currentTime <= 0)
         {
@@ -128,7 +127,7 @@ public class MoneyPauseGamePlay : MonoBehaviour
 
     private string GetFloatFormated(float _float)
     {
-        string _text = _float.ToString();
+        string _text = _float.ToString(System.Globalization.CultureInfo.InvariantCulture);
         if (_text.Contains("."))
             _text = _text.Substring(0, _text.IndexOf(".") + 2);
         return _text;

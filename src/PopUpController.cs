@@ -15,7 +15,7 @@ public class PopUpController : MonoBehaviour {
 
 		if (anim.GetCurrentAnimatorStateInfo (0).normalizedTime < 1.0f) {
 			//Wait for animation to be completed and then do it
-			InvokeRepeating("_everySecondInvoked", 1.1f, 10.0f);			
+			InvokeRepeating("_everySecondInvoked", 1.1f, 1.0f);			
 			return;
 		}
 		

@@ -40,6 +40,7 @@ public class PopUpInfoBoxReward : PopUpInfoCanvas
             if (GetComponent<FXSoundPlayer>())
                 GetComponent<FXSoundPlayer>().soundClip = sounds[1];
             SetAnimationToPlay(_animations[(int)StatesAnim.ANIM_SKININ]);
+            ButtonsActivator(true);
         }
     }
 
@@ -93,7 +94,7 @@ public class PopUpInfoBoxReward : PopUpInfoCanvas
         Sprite sprite = null;
         for (int i = 0; i < armorSprites.Count; i++)
         {
-            if ((rank == i * rank) && (rank % BoxReward.instance.rewardBoxConfig.levelsRangeForArmorReward) == 0)
+            if ((rank == (i + 1) * BoxReward.instance.rewardBoxConfig.levelsRangeForArmorReward) && (rank % BoxReward.instance.rewardBoxConfig.levelsRangeForArmorReward) == 0)
             {
                 sprite = armorSprites[i];
             }

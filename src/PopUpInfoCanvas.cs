@@ -135,7 +135,7 @@ public class PopUpInfoCanvas : GameOverPanel
 	{
         if (skinRobot != null)
 		{
-            if (Blackboard.Instance.saveData.batteryCells > (int)value /2)
+            if (Blackboard.Instance.saveData.batteryCells >= (int)value /2)
             {
                 Blackboard.Instance.saveData.equipedSkin = skinRobot;
                 if (nameSkin != "null")

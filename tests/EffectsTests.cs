@@ -30,7 +30,7 @@ public class EffectsTests
 			Assert.Contains("ERROR: [FACEBOOK] Error with dialog: login cancelled", run.Do("facebook login fail", "facebook login ok"));
 			Assert.Equal(500, run.Save.batteryCells);
 			Assert.True(run.Find("FacebookLoginReward").activeSelf);
-			run.Do("touch FacebookShareReward/buttonOpenDialog", "facebook share ok", "touch FacebookShareReward/buttonOpenDialog", "facebook share ok");
+			run.Do("touch FacebookShareReward/buttonOpenDialog", "touch FacebookShareReward/buttonOpenDialog", "facebook share ok", "touch FacebookShareReward/buttonOpenDialog", "facebook share ok");
 			Assert.Equal(600, run.Save.batteryCells);
 			Assert.True(run.Find("FacebookShareReward").activeSelf);
 		}
@@ -153,6 +153,7 @@ public class EffectsTests
 			run.Find("Player").transform.position = new Vector3(4f, 1f, 7f);
 			run.Do("wait 0.1");
 			Assert.Equal(new Vector3(4f, 3f, 7f), run.Find("PlayerMarker").transform.position);
+			Assert.Equal(30f, run.Find("PlayerMarker").transform.eulerAngles.x, 2);
 		}
 	}
 
@@ -226,6 +227,12 @@ public class EffectsTests
 			Assert.Contains("Price material=ffffff shader=Bravo/Text Shader/Text Clipping clip=(5, 3, 100, 100)", moved);
 			Assert.Same(run.Get<Renderer>("Item0").sharedMaterial, run.Get<Renderer>("Item1").sharedMaterial);
 			Assert.Equal("Bravo/Text Shader/Text Clipping", run.Get<Renderer>("Price").sharedMaterial.shader.name);
+			// an entry inside another and a renderer without material
+			run.Get<CustomSoftClip>("StoreClip").objectsToClip = new[] { run.Find("StoreItems"), run.Find("Item0") };
+			run.Get<Renderer>("Item2").sharedMaterial = null;
+			string again = run.Do("call StoreClip Transform.set_position 6,3,0", "call StoreClip CustomSoftClip.UpdateClip", "show StoreClip");
+			Assert.DoesNotContain("error:", again);
+			Assert.Contains("Price material=ffffff shader=Bravo/Text Shader/Text Clipping clip=(6, 3, 100, 100)", again);
 		}
 	}
 }

@@ -102,6 +102,16 @@ public class GameOverTests
 			Assert.Equal(1120, run.Save.batteryCells);
 			Assert.False(run.Active("BoxRewardPopUp"));
 		}
+		// unlocked with the run's coins not yet banked: no level, the distance is kept
+		using (Run run = Over(200f, 30))
+		{
+			run.Do("call GameMode GameMode.AddPowerItems 100", "wait 5");
+			Assert.Equal("LEVEL UP!", run.Text("LevelUpText"));
+			float distance = run.Save.totalDistanceRun;
+			run.Do("click LevelUpButton");
+			Assert.Equal("LEVEL: 1", run.Text("currentLevel"));
+			Assert.Equal(distance, run.Save.totalDistanceRun);
+		}
 	}
 
 	[Fact]
@@ -178,6 +188,11 @@ public class GameOverTests
 			Assert.Contains("HeavyPlate", run.Save.customization);
 			Assert.Equal("armorCard", run.Get<Image>("rewardImage").sprite.name);
 			Assert.False(run.Active("TakeButton") || run.Active("SellButton"));
+			ExperienceModule xp = run.Get<ExperienceModule>("Blackboard");
+			run.Save.playerExperience = xp.GetLevelExp(5);
+			string first = run.Do("call BoxRewardPopUp PopUpInfoBoxReward.ShowArmorImage");
+			run.Save.playerExperience = xp.GetLevelExp(10);
+			Assert.Equal(new[] { "Armor1 (Sprite)", "Armor2 (Sprite)" }, Results(first + run.Do("call BoxRewardPopUp PopUpInfoBoxReward.ShowArmorImage")));
 		}
 	}
 

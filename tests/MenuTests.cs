@@ -201,7 +201,7 @@ public class MenuTests
 			Assert.InRange(start, -5.5f, 1f);
 			run.Do("wait 2.5");
 			float mid = scroll.position.y;
-			Assert.True(mid > start + 100f);
+			Assert.InRange(mid - start, 210f, 230f);
 			run.Do("wait 2.6");
 			Assert.True(scroll.position.y < mid);
 			run.Do("touch backButton");

@@ -157,6 +157,14 @@ public class RunTests
 			Assert.Equal(1f, run.Get<LifeModule>("Player").GetPercentage());
 			Assert.DoesNotContain("mission REVIVE", run.Output);
 		}
+		// a popup without a revive reward
+		using (Run run = Level("wait 1.5", "call GameMode GameMode.AddPowerItems 1000", "key Space", "video unavailable"))
+		{
+			run.Find("ReviveReward").SetActive(false);
+			Assert.DoesNotContain("error:", run.Do("click WatchVideoButton", "wait 1.5", "click WatchVideoButton", "wait 0.5"));
+			Assert.Equal(500, run.Save.batteryCells);
+			Assert.Equal(1f, run.Get<LifeModule>("Player").GetPercentage());
+		}
 	}
 
 	[Fact]

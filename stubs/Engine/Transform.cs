@@ -47,7 +47,13 @@ namespace UnityEngine
 		public Quaternion rotation
 		{
 			get => parentTransform == null ? localRotation : parentTransform.rotation * localRotation;
-			set => localRotation = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value;
+			set
+			{
+				// kept at unit length, as the engine does with a rotation summed by hand
+				float m = Mathf.Sqrt(Quaternion.Dot(value, value));
+				value = new Quaternion(value.x / m, value.y / m, value.z / m, value.w / m);
+				localRotation = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value;
+			}
 		}
 
 		public Vector3 lossyScale => parentTransform == null ? localScale : Vector3.Scale(parentTransform.lossyScale, localScale);
