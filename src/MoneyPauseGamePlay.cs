@@ -1,6 +1,4 @@
-using System;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using GameAnalyticsSDK;
 
 public class MoneyPauseGamePlay : MonoBehaviour

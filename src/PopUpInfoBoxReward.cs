@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using FlyerCore;
-using GameAnalyticsSDK;
 using UnityEngine;
 using UnityEngine.UI;
 

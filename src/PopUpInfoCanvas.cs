@@ -1,4 +1,3 @@
-using FlyerCore;
 using GameAnalyticsSDK;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,7 +1,6 @@
-using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 
-public class Reward : UnityEngine.MonoBehaviour
+public class Reward : MonoBehaviour
 {
     public RewardType type;
     public Reward() { }

@@ -1,7 +1,7 @@
 using System;
 
 [Serializable]
-public class RewardBoxConfig : System.Object
+public class RewardBoxConfig
 {
     public int moneyRewardBase;
     public int skinsCanBeUnlockedPerRange;

@@ -1,11 +1,6 @@
 // Stand-in for the interstitial ads library: keeps its config, caches one interstitial and logs when it shows it.
 using UnityEngine;
 
-namespace FlyerCore
-{
-	internal class Marker { }
-}
-
 public static class AdsLibManager
 {
 	public static string config;
