@@ -61,7 +61,7 @@ public class AimReticle : MonoBehaviour
 		this.lifeModule = this.targetToFollow.GetComponent<LifeModule>();
 		if (this.lifeModule != null)
 		{
-			this.lifeModule.OnKilled += new LifeModule.Killed(this.TargetKilled);
+			this.lifeModule.OnKilled += this.TargetKilled;
 		}
 	}
 
@@ -81,7 +81,7 @@ public class AimReticle : MonoBehaviour
 	{
 		if (this.lifeModule != null)
 		{
-			this.lifeModule.OnKilled -= new LifeModule.Killed(this.TargetKilled);
+			this.lifeModule.OnKilled -= this.TargetKilled;
 		}
 	}
 }

@@ -35,7 +35,7 @@ public class ArmorInformer : MonoBehaviour
 
 	public bool activateAnimation = true;
 
-	public ArmorInformer.AnimationCondition animationCondition;
+	public AnimationCondition animationCondition;
 
 	private bool _playAnimation;
 
@@ -77,23 +77,16 @@ public class ArmorInformer : MonoBehaviour
 			this._playAnimation = !this._playAnimation;
 			if (this._playAnimation)
 			{
-				if ((reward + 1) % BoxReward.instance.rewardBoxConfig.levelsRangeForArmorReward == 0 && this.ExperienceBar.fillAmount == 1f)
-				{
-					flag = true;
-				}
-				else
-				{
-					flag = false;
-				}
+				flag = (reward + 1) % BoxReward.instance.rewardBoxConfig.levelsRangeForArmorReward == 0 && this.ExperienceBar.fillAmount == 1f;
 				if (flag)
 				{
 					this.backGroundButton.interactable = true;
 					this.unlockText = "UNLOCK \nNOW";
 					this.infoTextArmor.text = this.unlockText;
-					this.activateAnimation = ((this.animationCondition == ArmorInformer.AnimationCondition.LEVEL) ? false : true);
-					if (this.animationCondition != ArmorInformer.AnimationCondition.LEVEL)
+					this.activateAnimation = this.animationCondition != AnimationCondition.LEVEL;
+					if (this.animationCondition != AnimationCondition.LEVEL)
 					{
-						this.activateAnimation = ((!flag) ? true : false);
+						this.activateAnimation = !flag;
 					}
 					this.anim.Play("InformerUnlockedIn");
 					this._timeAnimationPlaying = this.timeAnimationOut;
@@ -110,10 +103,10 @@ public class ArmorInformer : MonoBehaviour
 			else
 			{
 				this.anim.Play("InformerOut");
-				this.activateAnimation = ((this.animationCondition == ArmorInformer.AnimationCondition.LEVEL) ? false : true);
-				if (this.animationCondition != ArmorInformer.AnimationCondition.LEVEL)
+				this.activateAnimation = this.animationCondition != AnimationCondition.LEVEL;
+				if (this.animationCondition != AnimationCondition.LEVEL)
 				{
-					this.activateAnimation = ((!flag) ? true : false);
+					this.activateAnimation = !flag;
 				}
 				this._timeAnimationPlaying = this.timeAnimationIn;
 			}

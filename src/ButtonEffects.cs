@@ -26,7 +26,7 @@ public class ButtonEffects : MonoBehaviour
 		}
 		else
 		{
-			this._buttonComponent.sprite = ((!(this._buttonComponent.sprite == this.image1)) ? this.image1 : this.image2);
+			this._buttonComponent.sprite = (this._buttonComponent.sprite == this.image1) ? this.image2 : this.image1;
 		}
 	}
 
@@ -47,7 +47,7 @@ public class ButtonEffects : MonoBehaviour
 		}
 		else
 		{
-			this._buttonComponent.sprite = ((!(this._buttonComponent.sprite == this.image1)) ? this.image1 : this.image2);
+			this._buttonComponent.sprite = (this._buttonComponent.sprite == this.image1) ? this.image2 : this.image1;
 		}
 	}
 }

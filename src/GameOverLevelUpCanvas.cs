@@ -738,7 +738,7 @@ public class GameOverLevelUpCanvas : MonoBehaviour
         {
             yield return null;
         }
-        onAllAnimationComplete += new OnAllAnimationbarComplete(levelUpInformerScript.CloseInformer);
+        onAllAnimationComplete += levelUpInformerScript.CloseInformer;
         SoundManager.Instance.Play2DSound(countSoundPows);
         StartCoroutine(AnimationEnergy(true));
         StartCoroutine(AnimationPowerUpJetPack(true));
@@ -759,7 +759,7 @@ public class GameOverLevelUpCanvas : MonoBehaviour
                 onAllAnimationComplete();
             }
             checks = 0;
-            onAllAnimationComplete -= new OnAllAnimationbarComplete(levelUpInformerScript.CloseInformer);
+            onAllAnimationComplete -= levelUpInformerScript.CloseInformer;
         }
     }
 
@@ -767,7 +767,7 @@ public class GameOverLevelUpCanvas : MonoBehaviour
     {
         int actualLevel = (int)Mathf.Round(Blackboard.Instance.GetComponent<ExperienceModule>().GetRank(Blackboard.Instance.saveData.playerExperience));
         int currentCredits = Blackboard.Instance.saveData.batteryCells;
-        if (currentCredits >= Blackboard.Instance.GetComponent<ExperienceModule>().GetLevelCoins((int)(actualLevel + 1)))
+        if (currentCredits >= Blackboard.Instance.GetComponent<ExperienceModule>().GetLevelCoins(actualLevel + 1))
         {
             Blackboard.Instance.saveData.totalDistanceRun = 0;
             int newLevel = actualLevel + 1;

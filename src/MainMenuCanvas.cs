@@ -45,7 +45,7 @@ public class MainMenuCanvas : MonoBehaviour
 		{
 			if (Application.isPlaying)
 				return instance;
-			return FindObjectOfType( typeof( MainMenuCanvas )) as MainMenuCanvas;
+			return FindObjectOfType<MainMenuCanvas>();
 		}
         
 		private set
@@ -125,8 +125,8 @@ public class MainMenuCanvas : MonoBehaviour
 		}
 		coins.text = Blackboard.Instance.saveData.batteryCells.ToString ();
 
-		soundToggle.isOn = Blackboard.Instance.saveData.soundVolume > 0 ? true : false;
-		musicToggle.isOn = Blackboard.Instance.saveData.musicVolume > 0 ? true : false;
+		soundToggle.isOn = Blackboard.Instance.saveData.soundVolume > 0;
+		musicToggle.isOn = Blackboard.Instance.saveData.musicVolume > 0;
 	}
     
 	void OnDisable()

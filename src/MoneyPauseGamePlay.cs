@@ -103,9 +103,9 @@ public class MoneyPauseGamePlay : MonoBehaviour
             timerText.gameObject.SetActive(true);
         }
 
-        timerText.text = GetFloatFormated(_currentTime).ToString();
+        timerText.text = GetFloatFormated(_currentTime);
         float _alfa = background.color.a;
-        Color32 colorBackground = (Color)new Color(background.color.r, background.color.g, background.color.b, (_alfa - Time.unscaledDeltaTime * 10));
+        Color32 colorBackground = new Color(background.color.r, background.color.g, background.color.b, (_alfa - Time.unscaledDeltaTime * 10));
         background.color = colorBackground;
         if (_currentTime <= 0)
         {
@@ -114,7 +114,7 @@ public class MoneyPauseGamePlay : MonoBehaviour
             isPlaying = false;
             _currentTime = _timeToStart;
             buttonPause.raycastTarget = true;
-            colorBackground = (Color)new Color(background.color.r, background.color.g, background.color.b, 255);
+            colorBackground = new Color(background.color.r, background.color.g, background.color.b, 255);
             background.color = colorBackground;
 
             timerText.gameObject.SetActive(false);

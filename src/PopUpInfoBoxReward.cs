@@ -25,7 +25,7 @@ public class PopUpInfoBoxReward : PopUpInfoCanvas
         {
             if (GetComponent<FXSoundPlayer>())
                 GetComponent<FXSoundPlayer>().soundClip = sounds[0];
-            SetAnimationToPlay(_animations[0]);
+            SetAnimationToPlay(_animations[(int)StatesAnim.ANIM_ARMORIN]);
             textValue.text = "-";
             rewardImage.sprite = armorCard;
             ButtonsActivator(false);
@@ -107,7 +107,7 @@ public class PopUpInfoBoxReward : PopUpInfoCanvas
 
     public void SetAnimationToPlay(string _animName)
     {
-        _animationToPlay = (_animName != _animationToPlay) ? _animName : _animationToPlay;
+        _animationToPlay = _animName;
     }
 
     public void PlayAnimation(string anim)

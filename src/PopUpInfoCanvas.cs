@@ -124,7 +124,7 @@ public class PopUpInfoCanvas : GameOverPanel
 		Blackboard.Instance.saveData.SetBankData(RunbotSaveGame.COIN_TYPES.Soft, (int)value);
         if(nameSkin!="null")
         {
-            GameAnalytics.NewResourceEvent(GA_Resource.GAResourceFlowType.GAResourceFlowTypeSource, "Coin", (float)value, "Skin", nameSkin);
+            GameAnalytics.NewResourceEvent(GA_Resource.GAResourceFlowType.GAResourceFlowTypeSource, "Coin", value, "Skin", nameSkin);
             GameAnalytics.NewDesignEvent("Gacha:Skin:" + nameSkin + ":"+SkinsManager.Instance.CurrentSkin.name+":" + value);
         }
         Close();	
