@@ -109,8 +109,7 @@ public class ExperienceModule : MonoBehaviour {
 			
 			// Fraction of the way from the current level to the next. Example: thresholds 20 and
 			// 30 with 25 experience give 0.5.
-			float distance = (_experience - expToCurrentLevel)/(expToNextLevel - expToCurrentLevel);
-			return distance;
+			return (_experience - expToCurrentLevel)/(expToNextLevel - expToCurrentLevel);
 		}           
 	}
 

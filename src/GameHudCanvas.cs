@@ -248,8 +248,7 @@ public class GameHudCanvas : MonoBehaviour {
 	{
 		if(GameMode.Instance.runbotPlayer.currentState != RunbotPlayer.CHARACTER_STATES.Dead && coins.isActiveAndEnabled)
 		{
-			var parent_g = coins.transform.parent;
-			parent_g.gameObject.SetActive(false);
+			coins.transform.parent.gameObject.SetActive(false);
 		}
 
 		if(GameMode.Instance.IsPaused)
@@ -462,8 +461,6 @@ public class GameHudCanvas : MonoBehaviour {
 		runbotPlayer.EnableShield(false);
 
 		shield.GetComponent<HudShield>().DisableShieldButton(runbotPlayer.robotSpecs.shieldCooldown);
-
-		int rank = (int)Blackboard.Instance.GetComponent<ExperienceModule>().GetRank(Blackboard.Instance.saveData.playerExperience);
 	}
 
     bool spend = false;

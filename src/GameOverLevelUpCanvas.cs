@@ -210,7 +210,6 @@ public class GameOverLevelUpCanvas : MonoBehaviour
     IEnumerator AnimationText()
     {
         float coinsText = Blackboard.Instance.saveData.totalDistanceRun - GameMode.Instance.GetDistance();
-        bool _break = false;
         float currentExp = Blackboard.Instance.saveData.totalDistanceRun;
         float expRequired = BoxReward.instance.GetcurrentReward().experienceRequired;
         coinsForNextLevel.text = valueForNextRank.ToString(); 
@@ -236,7 +235,6 @@ public class GameOverLevelUpCanvas : MonoBehaviour
             if (coinsText > currentExp)
             {
                 coinsText = currentExp;
-                _break = true;
             }
             if (coinsText > expRequired)
             {
@@ -310,7 +308,6 @@ public class GameOverLevelUpCanvas : MonoBehaviour
 
     IEnumerator AnimationPowerUpJetPack(bool _updateLevel)
     {
-        WaitForEndOfFrame wait = new WaitForEndOfFrame();
         float _currentPowVal = _currentSecondsPowerUpFly = Blackboard.Instance.saveData.powerUpJetpack.currentValue;
         float _maxPowVal = Blackboard.Instance.saveData.powerUpJetpack.maxValue;
         float progress = _currentPowVal / _maxPowVal;
@@ -346,7 +343,6 @@ public class GameOverLevelUpCanvas : MonoBehaviour
 
     IEnumerator AnimationPowerUpMagnetic(bool _updateLevel)
     {
-        WaitForEndOfFrame wait = new WaitForEndOfFrame();
         float _currentPowVal = Blackboard.Instance.saveData.powerUpMagnetic.currentValue;
         float _maxPowVal = Blackboard.Instance.saveData.powerUpMagnetic.maxValue;
         float progress = _currentPowVal / _maxPowVal;
@@ -383,7 +379,6 @@ public class GameOverLevelUpCanvas : MonoBehaviour
 
     IEnumerator AnimationPowerUpCoinMultiplier(bool _updateLevel)
     {
-        WaitForEndOfFrame wait = new WaitForEndOfFrame();
         float _currentPowVal = Blackboard.Instance.saveData.powerUpCoins.currentValue;
         float _maxPowVal = Blackboard.Instance.saveData.powerUpCoins.maxValue;
         float progress = _currentPowVal / _maxPowVal;
@@ -420,7 +415,6 @@ public class GameOverLevelUpCanvas : MonoBehaviour
 
     IEnumerator AnimationPowerUpDistanceMultiplier(bool _updateLevel)
     {
-        WaitForEndOfFrame wait = new WaitForEndOfFrame();
         float _currentPowVal = Blackboard.Instance.saveData.powerUpDistance.currentValue;
         float _maxPowVal = Blackboard.Instance.saveData.powerUpDistance.maxValue;
         float progress = _currentPowVal / _maxPowVal;
@@ -457,7 +451,6 @@ public class GameOverLevelUpCanvas : MonoBehaviour
 
     IEnumerator AnimationPowerUpSpeedMultiplier(bool _updateLevel)
     {
-        WaitForEndOfFrame wait = new WaitForEndOfFrame();
         float _currentPowVal = Blackboard.Instance.saveData.powerUpSpeed.currentValue;
         float _maxPowVal = Blackboard.Instance.saveData.powerUpSpeed.maxValue;
         float progress = _currentPowVal / _maxPowVal;
@@ -494,7 +487,6 @@ public class GameOverLevelUpCanvas : MonoBehaviour
 
     IEnumerator AnimationEnergy(bool _updateLevel)
     {
-        WaitForEndOfFrame wait = new WaitForEndOfFrame();
         float progress = Blackboard.Instance.saveData.powerUpStrength.currentValue / Blackboard.Instance.saveData.powerUpStrength.maxValue;
         float offset = progress - progressCurrent;
         float _currentValue = Blackboard.Instance.saveData.powerUpStrength.currentValue;
@@ -815,12 +807,6 @@ public class GameOverLevelUpCanvas : MonoBehaviour
 
             if (newLevel > actualLevel)
             {
-                int currentBatteri = Blackboard.Instance.saveData.batteryCells;
-                int currentBravoCoins = Blackboard.Instance.saveData.bravoCoins;
-                float totalBatteriesPicked = Blackboard.Instance.saveData.totalBatteriesPicked;
-                float totalBravocoinsPicked = Blackboard.Instance.saveData.totalBravocoinsPicked;
-                int totalMinutes = (int)(Blackboard.Instance.saveData.totalPlayedSeconds / 60.0f / 5);
-                int upgradesBought = Blackboard.Instance.saveData.robotUpgrades.Count;
                 BravoMissionManager.Instance.IncreaseValue("REACH_RANK");
             }
         }

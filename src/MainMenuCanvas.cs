@@ -4,8 +4,6 @@ using System.Collections;
 using UnityEngine.UI;
 
 
-#pragma warning disable 0219
- 
 /// <summary>
 ///   <para>Command the buttons and submenu animations.</para>
 /// </summary>
@@ -171,10 +169,6 @@ public class MainMenuCanvas : MonoBehaviour
 	private void Play()
 	{
         
-        
-		int powerupsBamks = Blackboard.Instance.saveData.numberOfPurchases;
-		int upgrades = Blackboard.Instance.saveData.robotUpgrades.Count;
-		int customization = Blackboard.Instance.saveData.customization.Count;
         
 		if (Blackboard.Instance.hardcodeDifficultyEnabled)
 			Blackboard.Instance.saveData.hardcoreCounter++;

@@ -20,7 +20,6 @@ public class MoneyGift  {
     /// </summary>
     public int AdaptMoneyRewardForLevel(int currentLevel)
     {
-        int _val = currentLevel * _minQuantity;
-        return _val;
+        return currentLevel * _minQuantity;
     }
 }
