@@ -69,16 +69,16 @@ public class ArmorInformer : MonoBehaviour
 
 	public void ShowArmorInformer()
 	{
-		int reward = Blackboard.Instance.experienceModule.GetRankNumberRounded(Blackboard.Instance.saveData.playerExperience);
-		bool flag = false;
+		int rank = Blackboard.Instance.experienceModule.GetRankNumberRounded(Blackboard.Instance.saveData.playerExperience);
+		bool canUnlock = false;
 		this._timeAnimationPlaying -= Time.deltaTime;
 		if (this._timeAnimationPlaying <= 0f)
 		{
 			this._playAnimation = !this._playAnimation;
 			if (this._playAnimation)
 			{
-				flag = (reward + 1) % BoxReward.instance.rewardBoxConfig.levelsRangeForArmorReward == 0 && this.ExperienceBar.fillAmount == 1f;
-				if (flag)
+				canUnlock = (rank + 1) % BoxReward.instance.rewardBoxConfig.levelsRangeForArmorReward == 0 && this.ExperienceBar.fillAmount == 1f;
+				if (canUnlock)
 				{
 					this.backGroundButton.interactable = true;
 					this.unlockText = "UNLOCK \nNOW";
@@ -86,7 +86,7 @@ public class ArmorInformer : MonoBehaviour
 					this.activateAnimation = this.animationCondition != AnimationCondition.LEVEL;
 					if (this.animationCondition != AnimationCondition.LEVEL)
 					{
-						this.activateAnimation = !flag;
+						this.activateAnimation = !canUnlock;
 					}
 					this.anim.Play("InformerUnlockedIn");
 					this._timeAnimationPlaying = this.timeAnimationOut;
@@ -106,7 +106,7 @@ public class ArmorInformer : MonoBehaviour
 				this.activateAnimation = this.animationCondition != AnimationCondition.LEVEL;
 				if (this.animationCondition != AnimationCondition.LEVEL)
 				{
-					this.activateAnimation = !flag;
+					this.activateAnimation = !canUnlock;
 				}
 				this._timeAnimationPlaying = this.timeAnimationIn;
 			}
@@ -115,27 +115,27 @@ public class ArmorInformer : MonoBehaviour
 
 	public void SetInformation()
 	{
-		int num = Blackboard.Instance.experienceModule.GetRankNumberRounded(Blackboard.Instance.saveData.playerExperience);
-		int num2 = BoxReward.instance.rewardBoxConfig.levelsRangeForArmorReward;
-		int num3 = 0;
+		int level = Blackboard.Instance.experienceModule.GetRankNumberRounded(Blackboard.Instance.saveData.playerExperience);
+		int armorLevelsRange = BoxReward.instance.rewardBoxConfig.levelsRangeForArmorReward;
+		int nextArmor = 0;
 		for (int i = 0; i < this.armors.Count; i++)
 		{
-			if (num < num2 * (i + 1))
+			if (level < armorLevelsRange * (i + 1))
 			{
-				num3 = i + 1;
+				nextArmor = i + 1;
 				this.armorImage.sprite = this.armors[i];
 				break;
 			}
 		}
-		num -= num - num2 * num3;
-		Debug.LogWarning("Nivel actual: " + num);
-		if (num <= 0)
+		level = armorLevelsRange * nextArmor;
+		Debug.LogWarning("Nivel actual: " + level);
+		if (level <= 0)
 		{
-			this.levelToUnlock.text = num2.ToString();
+			this.levelToUnlock.text = armorLevelsRange.ToString();
 		}
 		else
 		{
-			this.levelToUnlock.text = num.ToString();
+			this.levelToUnlock.text = level.ToString();
 		}
 	}
 

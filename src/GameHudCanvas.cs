@@ -277,34 +277,34 @@ public class GameHudCanvas : MonoBehaviour {
 		}
 	}
 
-    int coinsAux = 0;
-    private void OnBatteriesChangedCanvas(int _currentAmount, int _newAmount)
+    int lastBankChange = 0;
+    private void OnBatteriesChangedCanvas(int _currentAmount, int _quantity)
     {
-        coinsAux = _newAmount;
+        lastBankChange = _quantity;
     }
 
     public void HandlerOnBatteryBankChangedEventDelay(int frac)
 	{
         int current;
         int.TryParse(coins.text, out current);
-        coins.text = (current + coinsAux / frac).ToString();
+        coins.text = (current + lastBankChange / frac).ToString();
         coins.color = Color.green;
     }
 
     public void HandleRefreshLess()
     {
-        StartCoroutine(RefreshLess(coinsAux));
+        StartCoroutine(RefreshLess(lastBankChange));
     }
 
-    IEnumerator RefreshLess(int _newAmount)
+    IEnumerator RefreshLess(int _quantity)
     {
-        float newAmount = _newAmount / 50;
+        float step = _quantity / 50;
         coins.color = Color.red;
         for (int i = 0; i < 50; i++)
         {
             int current;
             int.TryParse(coins.text, out current);
-            coins.text = (current + newAmount).ToString();
+            coins.text = (current + step).ToString();
             yield return new WaitForSeconds(0.01f);
         }
         CalculateResult();

@@ -186,7 +186,7 @@ public class GameOverLevelUpCanvas : MonoBehaviour
         this.Reset();
     }
 
-    public void OnBatteryChangedHandler( int x, int y )
+    public void OnBatteryChangedHandler(int _currentBank, int _quantity)
     {
         StopCoroutine("OpenAnimation");
         if (levelBar.fillAmount >= 1.0f)
@@ -209,7 +209,7 @@ public class GameOverLevelUpCanvas : MonoBehaviour
 
     IEnumerator AnimationText()
     {
-        float coinsText = Blackboard.Instance.saveData.totalDistanceRun - GameMode.Instance.GetDistance();
+        float shownExp = Blackboard.Instance.saveData.totalDistanceRun - GameMode.Instance.GetDistance();
         float currentExp = Blackboard.Instance.saveData.totalDistanceRun;
         float expRequired = BoxReward.instance.GetcurrentReward().experienceRequired;
         coinsForNextLevel.text = valueForNextRank.ToString(); 
@@ -231,17 +231,17 @@ public class GameOverLevelUpCanvas : MonoBehaviour
         {
             _aux = GameMode.Instance.GetDistance() * t;
             distance.text = _aux.ToString("00");
-            coinsText = (expRequired * t) + (Blackboard.Instance.saveData.totalDistanceRun - GameMode.Instance.GetDistance());
-            if (coinsText > currentExp)
+            shownExp = (expRequired * t) + (Blackboard.Instance.saveData.totalDistanceRun - GameMode.Instance.GetDistance());
+            if (shownExp > currentExp)
             {
-                coinsText = currentExp;
+                shownExp = currentExp;
             }
-            if (coinsText > expRequired)
+            if (shownExp > expRequired)
             {
-                coinsText = expRequired;
+                shownExp = expRequired;
             }
-            float progress = (coinsText / expRequired);
-            if (coinsText > expRequired)
+            float progress = (shownExp / expRequired);
+            if (shownExp > expRequired)
             {
                 progress = 1;
             }
@@ -523,7 +523,7 @@ public class GameOverLevelUpCanvas : MonoBehaviour
 
     IEnumerator OpenAnimation2()
     {
-        float coinsText = Blackboard.Instance.saveData.totalDistanceRun - GameMode.Instance.GetDistance();
+        float shownExp = Blackboard.Instance.saveData.totalDistanceRun - GameMode.Instance.GetDistance();
         bool _break = false;
         float currentExp = Blackboard.Instance.saveData.totalDistanceRun;
         float expRequired = BoxReward.instance.GetcurrentReward().experienceRequired;
@@ -533,18 +533,18 @@ public class GameOverLevelUpCanvas : MonoBehaviour
         
         do
         {
-            coinsText = coinsText + ((expRequired / 30) > 1 ? (expRequired / 30) : 1);
-            if (coinsText > currentExp)
+            shownExp = shownExp + ((expRequired / 30) > 1 ? (expRequired / 30) : 1);
+            if (shownExp > currentExp)
             {
-                coinsText = currentExp;
+                shownExp = currentExp;
                 _break = true;
             }
-            if (coinsText > expRequired)
+            if (shownExp > expRequired)
             {
-                coinsText = expRequired;
+                shownExp = expRequired;
             }
-            progress = (coinsText / expRequired);
-            if (coinsText > expRequired)
+            progress = (shownExp / expRequired);
+            if (shownExp > expRequired)
             {
                 progress = 1;
             }
@@ -552,7 +552,7 @@ public class GameOverLevelUpCanvas : MonoBehaviour
             SoundManager.Instance.Play2DSound(countSound2);
             
             yield return new WaitForSeconds(intervals);
-        }while(!_break && coinsText < expRequired);
+        }while(!_break && shownExp < expRequired);
 
         if (progress >= 1.0f)
         {
@@ -818,15 +818,15 @@ public class GameOverLevelUpCanvas : MonoBehaviour
         BoxReward.instance.GiveReward();
     }
 
-    public void WatchVideoLevelUp(GameObject Button)
+    public void WatchVideoLevelUp(GameObject _button)
     {
         FyberCallback.AdFinished += OnVideoFinishedLevelUp;
         FyberCallback.AdNotAvailable += OnVideoNotAvariable;
         FyberCallback.NativeError += OnVideoNotAvariable;
         FyberCallback.RequestFail += OnVideoNotAvariable;
         FyberCallback.VirtualCurrencyError += OnVideoNotAvariable;
-        Button.SetActive(false);
-        currentPopUp = Button;
+        _button.SetActive(false);
+        currentPopUp = _button;
         loadingVideoPupUp.SetActive(true);
         GetComponent<PopUpController>().Close();
         _watchedVideo = true;

@@ -282,7 +282,7 @@ public class MainMenuCanvas : MonoBehaviour
 	}
 	    
 	    
-	private void OnBatteriesChangedCanvas(int _currentAmount, int _newAmount)
+	private void OnBatteriesChangedCanvas(int _currentAmount, int _quantity)
 	{
 		coins.text= _currentAmount.ToString();
 	}

@@ -84,7 +84,7 @@ public class MoneyPauseGamePlay : MonoBehaviour
             CountDownTimer();
         }
     }
-    void HandlerOnCardPicked(int cont)
+    void HandlerOnCardPicked(int _count)
     {
     }
 

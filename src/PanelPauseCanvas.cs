@@ -48,10 +48,10 @@ public class PanelPauseCanvas : MonoBehaviour
     public void Open()
     {
         moneyInfo.text = (GameMode.Instance.GetPowerItems(GameMode.COIN_TYPE.Total)).ToString();
-        var d = Mathf.Floor(GameMode.Instance.GetDistance());
-        var besD = Mathf.Round(Blackboard.Instance.saveData.bestRecord);
-        metersInfo.text = d.ToString();
-        bestMeters.text = (besD <= d) ? d.ToString() : ((besD).ToString());
+        var distance = Mathf.Floor(GameMode.Instance.GetDistance());
+        var bestDistance = Mathf.Round(Blackboard.Instance.saveData.bestRecord);
+        metersInfo.text = distance.ToString();
+        bestMeters.text = (bestDistance <= distance) ? distance.ToString() : bestDistance.ToString();
 
         gameObject.SetActive(true);
         _resumeGame = false;
