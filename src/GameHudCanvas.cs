@@ -15,7 +15,7 @@ public class GameHudCanvas : MonoBehaviour {
 	public PopUpController preGameOver;
     public PopUpController preGameOverOnline;
     public PopUpController store;
-    public UnityEngine.UI.Text coins;
+    public Text coins;
 
 	public static GameHudCanvas Instance { get; protected set; }
 
@@ -579,8 +579,8 @@ public class GameHudCanvas : MonoBehaviour {
 
     public void OnCloseAnalytics()
     {
-        GameAnalytics.NewResourceEvent(GameAnalyticsSDK.GA_Resource.GAResourceFlowType.GAResourceFlowTypeSource, "Coin", (
-        GameMode.Instance.GetPowerItems(GameMode.COIN_TYPE.Total)), "Play", "end");
+        GameAnalytics.NewResourceEvent(GA_Resource.GAResourceFlowType.GAResourceFlowTypeSource, "Coin",
+        GameMode.Instance.GetPowerItems(GameMode.COIN_TYPE.Total), "Play", "end");
 
         GameAnalytics.NewDesignEvent("Game:Lose:Finish:" + GameMode.Instance.GetDistance() + ":" + GameMode.Instance.GetPowerItems(GameMode.COIN_TYPE.Total) + ":" + (System.DateTime.Now - GameMode.Instance.timeStart).TotalMinutes);
     }

@@ -13,7 +13,7 @@ public class MehcanicalArms : MonoBehaviour {
 	}
 
 	public void MechanicMovement() {
-		GetComponent<AudioSource> ().pitch = UnityEngine.Random.Range (0.8f,1.4f);
+		GetComponent<AudioSource> ().pitch = Random.Range (0.8f,1.4f);
 		SoundManager.Instance.Play3DSound (mechanicSounds, GetComponent<AudioSource>());		
 	}
 }

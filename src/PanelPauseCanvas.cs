@@ -6,13 +6,13 @@ public class PanelPauseCanvas : MonoBehaviour
 
     public static PanelPauseCanvas instance;
 
-    public UnityEngine.UI.Text timerText;
-    public UnityEngine.UI.Text moneyInfo;
-    public UnityEngine.UI.Text metersInfo;
-    public UnityEngine.UI.Text bestMeters;
+    public Text timerText;
+    public Text moneyInfo;
+    public Text metersInfo;
+    public Text bestMeters;
 
-    public UnityEngine.UI.Image background;
-    public UnityEngine.UI.Image buttonPause;
+    public Image background;
+    public Image buttonPause;
 
     public Text canvasNumber;
 
